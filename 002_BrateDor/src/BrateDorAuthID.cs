@@ -1,0 +1,18 @@
+using System;
+
+using UnityEngine;
+
+using StateGUI;
+
+
+public class BrateDorAuthID
+{
+	/// <summary>
+	/// Values are fixed so stored or sent numbers keep their meaning.
+	/// </summary>
+	public enum Enum {
+		NONE 		= 0,
+		FACEBOOK 	= 1,
+		GOOGLE 		= 2
+	}
+}

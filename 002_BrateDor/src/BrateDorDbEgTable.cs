@@ -1,0 +1,64 @@
+using BrateDor.Multiplayer;
+using UnityEngine;
+
+/// <summary>
+/// Table panel; its actions go straight to the multiplayer and table database helpers.
+/// </summary>
+public class BrateDorDbEgTable : MonoBehaviour
+{
+    public void actBack()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void actTableJoined(BrateDor.Db.TablesPub.Root tableObj, GamesDatabase.GameType gameType)
+    {
+        gameObject.SetActive(true);
+        // Shows the panel before joining, so the table view is visible while the join runs.
+        LCFireGame.TableJoined(tableObj, gameType, null);
+    }
+
+    public void actCreateNewTable()
+    {
+        gameObject.SetActive(true);
+        string error;
+        // The error text from table creation is thrown away.
+        BrateDor.Db.TablesPvt.CreateNewTable(Game.gameType, out error);
+    }
+
+    public void actLeaveTable()
+    {
+        LCFireGame.LeaveTable(PlayerLeaveMethod.BySelf);
+    }
+
+    public void actSendMove()
+    {
+        BrateDor.Db.TablesPvt.FeedPost newPost = new BrateDor.Db.TablesPvt.FeedPost();
+        newPost.baseData.fi = FeedEntryType.MoveMade;
+        newPost.baseData.ad = "Move Detail";
+    }
+
+    public void actSendChat()
+    {
+    }
+
+    public void actSendCards()
+    {
+    }
+
+    public void actKickUser(int position)
+    {
+        BrateDor.Db.TablesPvt.kickUser(position);
+    }
+
+    // In case of abnormal circumstances - we would want to take these measures:
+    public void actMoveTableToClosed()
+    {
+        BrateDor.Db.TablesPub.MovePubRoomTable(BrateDorPubLocation.FULL);
+    }
+
+    public void actMoveTableToOpen()
+    {
+        BrateDor.Db.TablesPub.MovePubRoomTable(BrateDorPubLocation.NEW);
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Only one music object is kept alive across scene loads. The prefab is loaded once, and later
+/// calls return early.
+/// </summary>
+public class LCMusic : MonoBehaviour {
+    static GameObject curInstance = null;
+
+    public static void AutomaticLoad()
+    {
+        if (curInstance != null){
+            return;
+        }
+        UnityEngine.GameObject prefab = Resources.Load("LCMusic/LCGameMusic") as GameObject;
+        if (prefab == null){
+            LCLog.Debug("Error: LCMusic: Prefab not found");
+            return;
+        }
+        // Awake on the spawned copy marks it DontDestroyOnLoad.
+        curInstance = GameObject.Instantiate(prefab);
+    }
+
+    void Awake()
+    {
+        GameObject.DontDestroyOnLoad(gameObject);
+    }
+}
