@@ -1,4 +1,3 @@
-using LCJSON;
 using System;
 using UnityEngine;
 
@@ -47,6 +46,14 @@ public class GamesDatabase {
 
         TEEN_PATTI  = 501,          // Simple Teen Patti
         POKER       = 502,          // Texas Hold'Em Poker
+        // > 600: games named only by the store, theme and test-room lines
+        Solitaire   = 601,
+        PaperChase  = 602,
+        Loser       = 603,
+        Truco       = 604,
+        Pife        = 605,
+        Howzat      = 606,
+        Carrom      = 607,
     }
 
     /// <summary>

@@ -111,7 +111,7 @@ public class NovaBid {
     // ********************** Methods ***********************
 
     // set the output parameters
-    public void LoadBidDetail(BidDefination defination, BidIsFor bidIsFor, int offset, int minStart, BidSubsequentPlayers minSubseqent, int maxStart, BidMaxSubsequentPlayers maxSubsequent) {
+    public void LoadBidDetail(BidDefination defination, BidIsFor bidIsFor, int offset, int minStart, BidSubsequentPlayers minSubseqent, int maxStart, BidMaxSubsequentPlayers maxSubsequent = BidMaxSubsequentPlayers.NA) {
         this.bidDefines = defination;
         this.bidIntOffset = offset;
         this.bidFor = bidIsFor;

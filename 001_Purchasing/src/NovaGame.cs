@@ -378,9 +378,9 @@ public class NovaGame {
 		}
 
 
-		// An UNKNOWN bundle leaves PrimaryGames empty, and then every game in AllGames becomes
+		// A NONE bundle leaves PrimaryGames empty, and then every game in AllGames becomes
 		// secondary.
-		if (LCardsSetup.gameTypeBundle != GamesDatabase.GameType.UNKNOWN) {
+		if (LCardsSetup.gameTypeBundle != GamesDatabase.GameType.NONE) {
 			PrimaryGames.Add(LCardsSetup.gameTypeBundle);
 		}
 

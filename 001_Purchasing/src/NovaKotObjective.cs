@@ -16,7 +16,8 @@ public class NovaKotObjective
 		ALL_POINTS,
 		TARGET_HANDS_AND_NO_OPPONENT_HANDS,
 		TARGET_POINTS_AND_NO_OPPONENT_POINTS,
-		BID_NONE_AND_SCORE_NONE
+		BID_NONE_AND_SCORE_NONE,
+		RoundBid
 	};
 
 	public enum OpponentLostKotBonus

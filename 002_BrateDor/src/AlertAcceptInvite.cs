@@ -1,11 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LCUnity;
-using LCPlayer;
-using LCGame;
 using System;
 
-using LCMultiplayer;
 
 // prefab should be in
 // Resources/LCGAlerts/AlertAcceptInvite/AlertAcceptInvitePrefab

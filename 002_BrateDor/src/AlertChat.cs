@@ -145,7 +145,7 @@ public class AlertChat : LCAlertBase
     /// </summary>
     public void actSend()
     {
-        if (Game.gameMode != Game.GameMode.Offline)
+        if (Game.gameMode != Game.GameMode.LOCAL)
         {
             LCAnalytics.Event(LCAnalytics.catPopUp, eventAction, "Send");
             string txt = sendMsgField.text;

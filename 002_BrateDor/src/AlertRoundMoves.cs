@@ -1,9 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LCUnity;
-using LCPlayer;
-using LCGame;
-using LCAI;
 
 // prefab should be in
 // Resources/LCGAlerts/AlertRoundMoves/AlertRoundMovesPrefab

@@ -96,7 +96,7 @@ public class AlertRules : LCAlertBase
 
 		// Each section clones titleProto, then detailProto, as children of the scroll content, so
 		// list order follows the order of these calls.
-		if (gameType == GamesDatabase.GameType.Hokm) {
+		if (gameType == GamesDatabase.GameType.HOKM) {
 			// Title
 			Text txtTitle0 = Instantiate(titleProto, rulesScrollContent);
 			txtTitle0.text = "Few Facts";
@@ -145,7 +145,7 @@ public class AlertRules : LCAlertBase
 
 		}
 		//tarneeb
-		else if (gameType == GamesDatabase.GameType.BitTarneeb) {
+		else if (gameType == GamesDatabase.GameType.TARNEEB) {
 			// Title
 			Text txtTitle0 = Instantiate(titleProto, rulesScrollContent, false);
 			txtTitle0.text = "Few Facts";
@@ -201,8 +201,8 @@ public class AlertRules : LCAlertBase
 				"If a team bids 13 tricks and wins them all, they score 26 points. If they lose any tricks, they score -16 and the other team scores double the number the tricks that they win.\n\n" +
 				"Further hands are played until one team achieves a cumulative score of target points or more (Target Points: 31, 41 or 61) and wins the game.";
 		}
-		//Brisk
-		else if(gameType == GamesDatabase.GameType.Brisk)
+		//Call Break
+		else if(gameType == GamesDatabase.GameType.CALL_BREAK)
 		{
 		    // Title
 		    Text txtTitle0 = Instantiate(titleProto, rulesScrollContent, false);
@@ -258,7 +258,7 @@ public class AlertRules : LCAlertBase
 		        "Player with highest points at the end of 5 Rounds wins the game";
 		}
 		//Dehla Pakad
-		else if(gameType == GamesDatabase.GameType.DehlaPakad)
+		else if(gameType == GamesDatabase.GameType.DEHLA)
 		{
 		    // Title
 		    Text txtTitle0 = Instantiate(titleProto, rulesScrollContent, false);
@@ -307,7 +307,7 @@ public class AlertRules : LCAlertBase
 		        "- Game will be over if any team reached 150+ points total";
 		}
 		//Spades
-		else if(gameType == GamesDatabase.GameType.Spades)
+		else if(gameType == GamesDatabase.GameType.SPADES)
 		{
 		    // Title
 		    Text txtTitle0 = Instantiate(titleProto, rulesScrollContent, false);

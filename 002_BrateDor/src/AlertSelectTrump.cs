@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LCUnity;
-using LCPlayer;
-using LCGame;
 
 /// <summary>
 /// Only one instance at a time; the static curInstance blocks repeat Show calls until a suit is
@@ -35,23 +32,23 @@ public class AlertSelectTrump : LCAlertBase
 	{
 		// Each suit button writes the trump onto the current round, which must exist, then closes
 		// the dialog.
-		Round.curRound.trump = Suit.Color.CLUB;
+		Round.curRound.trump = Suit.Color.Clubs;
 		TrumpSelected ();
 	}
 	public void actBtnDiamonds()
 	{
-		Round.curRound.trump = Suit.Color.DIAMOND;
+		Round.curRound.trump = Suit.Color.Diamonds;
 		TrumpSelected ();
 	}
 	public void actBtnHearts()
 	{
-		Round.curRound.trump = Suit.Color.HEART;
+		Round.curRound.trump = Suit.Color.Hearts;
 		TrumpSelected ();
 	}
 
 	public void actBtnSpades()
 	{
-		Round.curRound.trump = Suit.Color.SPADE;
+		Round.curRound.trump = Suit.Color.Spades;
 		TrumpSelected ();
 	}
 

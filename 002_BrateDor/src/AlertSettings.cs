@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LCUnity;
-using LCPlayer;
-using LCGame;
 using System.Collections.Generic;
 
 // prefab should be in

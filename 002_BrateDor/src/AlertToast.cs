@@ -1,9 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LCUnity;
-using LCGame;
-using LCCards;
-using LCMultiplayer;
 
 // prefab should be in	
 // Resources/LCGAlerts/AlertToast/AlertToastPrefab

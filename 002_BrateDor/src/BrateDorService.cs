@@ -156,9 +156,9 @@ public class LCFireService : MonoBehaviour
                 if (queue.isReliable && queue.timeSpent < threshSecs)
                 {
                     LogFireService("FireQueue Retry(): " + queue.queueName + " > " + errMess.msgName);
-                    // WAITING is neither READY nor STARTED, so this message is not restarted by
-                    // the checks above. The queue stays STARTED and keeps being visited.
-                    errMess.status = LCFireMsgQueueStatus.WAITING;
+                    // The message goes back to READY, so the next visit sends it again. The queue
+                    // stays STARTED and keeps being visited.
+                    errMess.status = LCFireMsgQueueStatus.READY;
                     queue.status = LCFireMsgQueueStatus.STARTED;
                 }
                 else

@@ -5,7 +5,6 @@ using Firebase.Auth;
 using Firebase.Database;
 using Firebase.Messaging;
 using Facebook.Unity;
-using Stores.Analytics;
 
 public static class BrateDorUtils
 {

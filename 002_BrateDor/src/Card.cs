@@ -65,24 +65,24 @@ public class Card : MonoBehaviour {
 		// The clean-deck index is laid out suit by suit in the order clubs, spades, hearts,
 		// diamonds, each block as long as that suit's deck list. With 8 cards per suit, index 10
 		// falls in spades with gameVal 2.
-		int cardsPerSuitG3Clubs = Game.novaSystem.curVariant.deckCards [Suit.Color.CLUBS].Count;
-		int cardsPerSuitG3Spades = Game.novaSystem.curVariant.deckCards [Suit.Color.SPADES].Count;
-		int cardsPerSuitG3Hearts = Game.novaSystem.curVariant.deckCards [Suit.Color.HEARTS].Count;
-		int cardsPerSuitG3Dias = Game.novaSystem.curVariant.deckCards [Suit.Color.DIAMONDS].Count;
+		int cardsPerSuitG3Clubs = Game.novaSystem.curVariant.deckCards [Suit.Color.Clubs].Count;
+		int cardsPerSuitG3Spades = Game.novaSystem.curVariant.deckCards [Suit.Color.Spades].Count;
+		int cardsPerSuitG3Hearts = Game.novaSystem.curVariant.deckCards [Suit.Color.Hearts].Count;
+		int cardsPerSuitG3Dias = Game.novaSystem.curVariant.deckCards [Suit.Color.Diamonds].Count;
 
 		// An index past the last suit matches no branch, so suit and gameVal keep their previous
 		// values.
 		if (i < cardsPerSuitG3Clubs) {
-			suit = Suit.Color.CLUBS;
+			suit = Suit.Color.Clubs;
 			gameVal = i;
 		} else if (i < cardsPerSuitG3Clubs + cardsPerSuitG3Spades) {
-			suit = Suit.Color.SPADES;
+			suit = Suit.Color.Spades;
 			gameVal = i - cardsPerSuitG3Clubs;
 		} else if (i < cardsPerSuitG3Clubs+cardsPerSuitG3Spades+cardsPerSuitG3Hearts) {
-			suit = Suit.Color.HEARTS;
+			suit = Suit.Color.Hearts;
 			gameVal = i - cardsPerSuitG3Clubs-cardsPerSuitG3Spades;
 		} else if (i < cardsPerSuitG3Clubs + cardsPerSuitG3Spades + cardsPerSuitG3Hearts + cardsPerSuitG3Dias) {
-			suit = Suit.Color.DIAMONDS;
+			suit = Suit.Color.Diamonds;
 			gameVal = i - cardsPerSuitG3Clubs-cardsPerSuitG3Spades-cardsPerSuitG3Hearts;
 		}
 
@@ -717,7 +717,7 @@ public class Card : MonoBehaviour {
         timeAnimDistribute += Time.deltaTime * CardApp.animSpeedCardDistribute();
         // Any UI mode other than NORMAL skips the animation and snaps the card into place.
         if (areVectorsClose(transform.localPosition, xPos) ||
-            (Game.curGame.gameUIMode != Scene_Game.GameUIMode.NORMAL))
+            (Game.curGame.gameUIMode != CardsPlayMode.NORMAL))
         {
             AnimationV2Finish(xPos, xRot, xScale);
             timeAnimDistribute = 0;
@@ -726,7 +726,7 @@ public class Card : MonoBehaviour {
             {
                 int index = playerRef.cards.IndexOf(this);
 
-                if (Game.playDirection == NovaEnums.PlayDirn.CLOCKWISE)
+                if (Game.playDirection == NovaEnums.PlayDirn.WITH_CLOCK)
                 {
                     gameObject.transform.SetSiblingIndex(index);
                 }
@@ -790,7 +790,7 @@ public class Card : MonoBehaviour {
         if (distributeStepRound == 0)
         {
             if (areVectorsClose(transform.localPosition, xPos) ||
-                (Game.curGame.gameUIMode != Scene_Game.GameUIMode.NORMAL))
+                (Game.curGame.gameUIMode != CardsPlayMode.NORMAL))
             {
                 AnimationV2Finish(xPos, xRot, xScale);
                 timeAnimDistribute = 0;
@@ -808,7 +808,7 @@ public class Card : MonoBehaviour {
                 if (shouldResetIndex)
                 {
                     int index = Round.curRound.distCardsForward.IndexOf(this);
-                    if (Game.playDirection == NovaEnums.PlayDirn.CLOCKWISE)
+                    if (Game.playDirection == NovaEnums.PlayDirn.WITH_CLOCK)
                     {
                         gameObject.transform.SetSiblingIndex(index);
                     }
@@ -833,7 +833,7 @@ public class Card : MonoBehaviour {
             //To get imaginay 3rd rotation effect the y rotation is kept 90 degree
             Vector3 tempRot = new Vector3(eulerAngle.x, 90, eulerAngle.z);
             if (areVectorsClose(transform.localRotation.eulerAngles, tempRot) ||
-                (Game.curGame.gameUIMode != Scene_Game.GameUIMode.NORMAL))
+                (Game.curGame.gameUIMode != CardsPlayMode.NORMAL))
             {
                 AnimationV2Finish(xPos, Quaternion.Euler(tempRot), xScale);
                 timeAnimDistribute = 0;
@@ -855,7 +855,7 @@ public class Card : MonoBehaviour {
         {
             Vector3 tempRot = xRot.eulerAngles;
             if (areVectorsClose(transform.localRotation.eulerAngles, xRot.eulerAngles) ||
-                (Game.curGame.gameUIMode != Scene_Game.GameUIMode.NORMAL))
+                (Game.curGame.gameUIMode != CardsPlayMode.NORMAL))
             {
                 AnimationV2Finish(xPos, xRot, xScale);
                 timeAnimDistribute = 0;
@@ -888,7 +888,7 @@ public class Card : MonoBehaviour {
 
         timeAnimMove += Time.deltaTime * CardApp.animSpeedMakeMove();
         if (areVectorsClose(transform.localPosition, xPos) ||
-            (Game.curGame.gameUIMode != Scene_Game.GameUIMode.NORMAL))
+            (Game.curGame.gameUIMode != CardsPlayMode.NORMAL))
         {
             timeAnimMove = 0;
 
@@ -913,7 +913,7 @@ public class Card : MonoBehaviour {
 
         timeAnimHandMade += Time.deltaTime * CardApp.animSpeedHandMade();
         if (areVectorsClose(transform.localPosition, xPos) ||
-            (Game.curGame.gameUIMode != Scene_Game.GameUIMode.NORMAL))
+            (Game.curGame.gameUIMode != CardsPlayMode.NORMAL))
         {
             AnimationV2Finish(xPos, xRot, xScale);
             timeAnimHandMade = 0;
@@ -945,7 +945,7 @@ public class Card : MonoBehaviour {
 
         // Outside NORMAL mode the card jumps straight to the trick pile and is reparented,
         // skipping the centre stage.
-        if (Game.curGame.gameUIMode != Scene_Game.GameUIMode.NORMAL)
+        if (Game.curGame.gameUIMode != CardsPlayMode.NORMAL)
         {
             ChangeCardVisibility(Visibility.BACK);
 
@@ -1014,7 +1014,7 @@ public class Card : MonoBehaviour {
 
         timeAnimPointCardMade += Time.deltaTime * CardApp.animSpeedHandMade(distributeStepPointCardMade);
 
-        if (Game.curGame.gameUIMode != Scene_Game.GameUIMode.NORMAL)
+        if (Game.curGame.gameUIMode != CardsPlayMode.NORMAL)
         {
             ChangeCardVisibility(Visibility.FRONT);
             AnimationV2Finish(xPosP, xRotP, xScaleP);
@@ -1030,9 +1030,9 @@ public class Card : MonoBehaviour {
         if (distributeStepPointCardMade == 0)
         {
             if (areVectorsClose(transform.localPosition, xPosC) ||
-                (Game.curGame.gameUIMode != Scene_Game.GameUIMode.NORMAL))
+                (Game.curGame.gameUIMode != CardsPlayMode.NORMAL))
             {
-                if (Game.curGame.gameUIMode == Scene_Game.GameUIMode.NORMAL)
+                if (Game.curGame.gameUIMode == CardsPlayMode.NORMAL)
                 {
                     AnimationV2Finish(xPosC, xRotC, xScaleC);
                 }
@@ -1103,13 +1103,13 @@ public class Card : MonoBehaviour {
     {
         switch (color)
         {
-            case Suit.Color.CLUBS:
+            case Suit.Color.Clubs:
                 return "\uF0DD";
-            case Suit.Color.SPADES:
+            case Suit.Color.Spades:
                 return "\uF0CD";
-            case Suit.Color.HEARTS:
+            case Suit.Color.Hearts:
                 return "\uF0BD";
-            case Suit.Color.DIAMONDS:
+            case Suit.Color.Diamonds:
                 return "\uF0AD";
         }
         // Any value that is not one of the four suits gives an empty string.

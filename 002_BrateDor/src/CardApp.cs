@@ -41,7 +41,7 @@ public class CardApp
     {
     case GamesDatabase.GameType.Loser:
       return "APP_STORE_ID_LOSER";
-    case GamesDatabase.GameType.PokerTexasHoldem:
+    case GamesDatabase.GameType.POKER:
       return IsFree () ? "APP_STORE_ID_DEFAULT" : "APP_STORE_ID_POKER_PAID";
     case GamesDatabase.GameType.Truco:
       return "APP_STORE_ID_TRUCO";
@@ -76,7 +76,7 @@ public class CardApp
   /// Steps 1 and 2 use a base of +4 and every other step +2. With a gameSpeed of 3, step 1 gives 7
   /// and step 5 gives 5.
   /// </summary>
-  public static float animSpeedCardDistribute(int disStep)
+  public static float animSpeedCardDistribute(int disStep = 0)
   {
     if (disStep == 0)
     {
@@ -92,7 +92,7 @@ public class CardApp
     return 7.0f + LCStorage.gameSpeed ();
   }
 
-  public static float animSpeedTrumpSelection(int disStep)
+  public static float animSpeedTrumpSelection(int disStep = 0)
   {
     if (disStep == 0)
     {
@@ -107,10 +107,10 @@ public class CardApp
   /// disStep is not used here. The classic Android UI mode adds 1, so a speed of 3 gives 7 instead
   /// of 6.
   /// </summary>
-  public static float animSpeedHandMade (int disStep)
+  public static float animSpeedHandMade (int disStep = 0)
   {
     return LCStorage.gameSpeed () + 3.0f
-      + (Game.curGame.gameUIMode == GamesDatabase.Cards_UI_Modes.ANDROID_CLASSIC ? 1.0f : 0.0f);
+      + (Game.curGame.gameUIMode == CardsPlayMode.ANDROID_CLASSIC ? 1.0f : 0.0f);
   }
 
   public static IEnumerator DownloadAppPrefs() 

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public enum CardsPlayMode
 {
-    NORMAL, QUICK_SETUP, SUPER_SETUP
+    NORMAL, QUICK_SETUP, SUPER_SETUP, ANDROID_CLASSIC
 }

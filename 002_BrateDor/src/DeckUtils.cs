@@ -75,7 +75,7 @@ public static class DeckUtils
 
 
         // Each pass gives every seat the block from cardStartIndex to cardEndIndex; with
-        // BOUNDED_12_Prop_444 and 4 seats the blocks are 0 to 3, 4 to 7, then 8 alone, giving 16,
+        // CDS_44 and 4 seats the blocks are 0 to 3, 4 to 7, then 8 alone, giving 16,
         // 16, 4 cards.
         int cardStartIndex = 0;
         int cardEndIndex = EndDistCardIndexForStartIndex(cardStartIndex);
@@ -153,7 +153,7 @@ public static class DeckUtils
             return 12;
         }
 
-        if (curStyle == NovaEnums.CardsDistStyle.BOUNDED_13_Prop_417)
+        if (curStyle == NovaEnums.CardsDistStyle.CDS_544)
         {
             // Blocks are 0 to 4, 5 to 8 and 9 to 12: 5, 4 and 4 cards per seat.
             if (cardStartIndex == 0)
@@ -170,7 +170,7 @@ public static class DeckUtils
             }
         }
 
-        if (curStyle == NovaEnums.CardsDistStyle.BOUNDED_12_Prop_444)
+        if (curStyle == NovaEnums.CardsDistStyle.CDS_44)
         {
             if (cardStartIndex == 0)
             {
@@ -181,7 +181,7 @@ public static class DeckUtils
                 return 3 + 4;
             }
         }
-        else if (curStyle == NovaEnums.CardsDistStyle.UNBOUNDED_1_433)
+        else if (curStyle == NovaEnums.CardsDistStyle.EACH_1)
         {
             return cardStartIndex;
         }
@@ -206,14 +206,14 @@ public static class DeckUtils
 
 
         // To suppress any distribution breaks whatsoever, give full cards count in distCardsTemp and return it
-        if (dstBrks == NovaEnums.CardsDistBreaks.UNBOUNDED_3)
+        if (dstBrks == NovaEnums.CardsDistBreaks.NONSTOP)
         {
             return Round.curRound.distCardsTemp.Count;
         }
 
-        if (dstBrks == NovaEnums.CardsDistBreaks.BOUNDED_1)
+        if (dstBrks == NovaEnums.CardsDistBreaks.PLAYER_BREAK)
         {
-            if (dstStl == NovaEnums.CardsDistStyle.BOUNDED_13_Prop_417)
+            if (dstStl == NovaEnums.CardsDistStyle.CDS_544)
             {
                 if (Round.curRound.distCardsTemp.Count == Game.curGame.stpTotalCards)
                 {
@@ -240,7 +240,7 @@ public static class DeckUtils
                     return 0;
                 }
             } 
-            else if (dstStl == NovaEnums.CardsDistStyle.BOUNDED_12_Prop_444)
+            else if (dstStl == NovaEnums.CardsDistStyle.CDS_44)
             {
                 
                 if (Round.curRound.distCardsTemp.Count == Game.curGame.stpTotalCards)
@@ -266,7 +266,7 @@ public static class DeckUtils
                 }
                 return 13;
             } 
-            else if (dstStl == NovaEnums.CardsDistStyle.UNBOUNDED_1_433)
+            else if (dstStl == NovaEnums.CardsDistStyle.EACH_1)
             {
                 //ALWAYS RETURN 4, NEVER GOES BEYOND four
                 if (Round.curRound.distCardsTemp.Count >= 4)

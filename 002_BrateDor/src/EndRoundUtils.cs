@@ -1,9 +1,6 @@
-using com.ootii.Helpers;
-using PririRa.LCLog;
-using PririRa.LUnified;
 using System;
 using System.Linq;
-using static PririRa.LNova.NovaBasicObjective;
+using static NovaBasicObjective;
 
 public static class EndRoundUtils
 {
@@ -138,7 +135,7 @@ public static class EndRoundUtils
 
         foreach (Player plr in Game.curGame.players)
         {
-            // True when this player or their partner is the recorded KOT player. The NNIL branch
+            // True when this player or their partner is the recorded KOT player. The BID_NONE_AND_SCORE_NONE branch
             // below overrides it for players who bid zero.
             bool didPlrWillOffer = Round.curRound.kotPlayer != null && (Round.curRound.kotPlayer == plr || Round.curRound.kotPlayer == plr.PartnerPlayer());
             // Team-level bonuses and penalties are applied only through the team's first player,
@@ -152,7 +149,7 @@ public static class EndRoundUtils
             int plrTeamHands = RndStatsUtils.TeamHands(Round.curRound, plr.team);
             int plrTeamScrapPointsInt = RndStatsUtils.TeamScrapPointsInt(Round.curRound, plr.team);
             
-            if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.LOOSE_ONE_HAND)
+            if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.ALL_HANDS)
             {
                 if (OpponentScoreAnyHand(plr) == false)
                 {
@@ -170,7 +167,7 @@ public static class EndRoundUtils
                     rs.objKotStatus = ObjectiveKotStatus.UNREACHABLE;
                 }
             }
-            else if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.LOOSE_ONE_POINT)
+            else if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.ALL_POINTS)
             {
                 if (OpponentsScoredAnyPoint(plr) == false)
                 {
@@ -188,7 +185,7 @@ public static class EndRoundUtils
                     rs.objKotStatus = ObjectiveKotStatus.UNREACHABLE;
                 }
             }
-            else if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.NNIL)
+            else if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.BID_NONE_AND_SCORE_NONE)
             {
                 // A player who did not bid zero gets NA, which is not REACHED, so they go to the
                 // penalty branch only if didPlrWillOffer is already true.
@@ -221,7 +218,7 @@ public static class EndRoundUtils
                     rs.objKotStatus = ObjectiveKotStatus.NA;
                 }
             }
-            else if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.TARGET_HANDS)
+            else if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.TARGET_HANDS_AND_NO_OPPONENT_HANDS)
             {
                 if (OpponentScoreAnyHand(plr) == false)
                 {
@@ -244,7 +241,7 @@ public static class EndRoundUtils
                     LogEndRound("KOT Unrechable", plr);
                 }
             }
-            else if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.TARGET_POINTS)
+            else if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.TARGET_POINTS_AND_NO_OPPONENT_POINTS)
             {
                 if (OpponentsScoredAnyPoint(plr) == false)
                 {
@@ -301,7 +298,7 @@ public static class EndRoundUtils
 
                     // Opponent bonuses are tied to the first team member, so each failed declaring
                     // team gives them out once.
-                    if (Game.novaSystem.kotObjective.oppPlrLostKotBonusType == NovaKotObjective.OpponentLostKotBonus.FIXED)
+                    if (Game.novaSystem.kotObjective.oppPlrLostKotBonusType == NovaKotObjective.OpponentLostKotBonus.WIN_ADDITION)
                     {
                         foreach (Player opp in plr.OpponentPlayers())
                         {
@@ -321,18 +318,18 @@ public static class EndRoundUtils
                             }
                         }
                     }
-                    else if (Game.novaSystem.kotObjective.oppPlrLostKotBonusType == NovaKotObjective.OpponentLostKotBonus.MULTIPLE)
+                    else if (Game.novaSystem.kotObjective.oppPlrLostKotBonusType == NovaKotObjective.OpponentLostKotBonus.WIN_MULTIPLIER)
                     {
-                        /// Will only work for TARGET_HANDS & TARGET_POINTS
+                        /// Will only work for TARGET_HANDS_AND_NO_OPPONENT_HANDS & TARGET_POINTS_AND_NO_OPPONENT_POINTS
                         foreach (Player opp in plr.OpponentPlayers())
                         {
                             bool isOppTeamMember1 = opp.team.players[0] == opp;
                             RoundStats orso = Round.curRound.plrStats(opp);
                             RoundStats ortso = Round.curRound.TeamStats(opp.team);
 
-                            // With bidDefines NONE neither branch runs, so the MULTIPLE type gives
+                            // With bidDefines NA neither branch runs, so the WIN_MULTIPLIER type gives
                             // no opponent bonus in non-bidding games.
-                            if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.SCRAP_POINTS)
+                            if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.POINTS)
                             {
                                 // The bonus scales with the opponent's own round results. An
                                 // opponent with zero scrap points or hands gets nothing here.
@@ -348,7 +345,7 @@ public static class EndRoundUtils
                             if (isOppTeamMember1)
                             {
                                 // only preBid loss kot can cause bonus to opponents
-                                if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.SCRAP_POINTS)
+                                if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.POINTS)
                                 {
                                     ortso.bonusPoints += Game.novaSystem.kotObjective.oppTeamBonusLostKotBid * RndStatsUtils.TeamScrapPointsInt(Round.curRound, opp.team);
                                     LogEndRound("Opp Team Bonus: " + ortso.bonusPoints);
@@ -397,7 +394,7 @@ public static class EndRoundUtils
             // In non-bidding games, the player and the team have to reach the same variant target.
             // In bidding games, the player has to reach their own bid and the team has to reach
             // the sum of its bids.
-            if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.NONE)
+            if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.NA)
             {
                 if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.HANDS)
                 {
@@ -417,7 +414,7 @@ public static class EndRoundUtils
                     plrTargetCheck = plrBid;
                     plrTeamTargetCheck = plrTeamBid;
                 }
-                else if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.SCRAP_POINTS)
+                else if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.POINTS)
                 {
                     plrTargetCheck = plrBid;
                     plrTeamTargetCheck = plrTeamBid;
@@ -426,7 +423,7 @@ public static class EndRoundUtils
 
             // Each objective check runs only while the flag is still false, so the first listed
             // objective that is met decides the result. Later checks cannot reset it.
-            if (Game.novaSystem.basicObjective.objs.Contains(NovaEnums.RoundObjectives.PlrHands))
+            if (Game.novaSystem.basicObjective.objs.Contains(NovaEnums.RoundObjectives.ATLEAST_TARGET_HANDS))
             {
                 if (targetAchievedPlr == false)
                     targetAchievedPlr = plrHands >= plrTargetCheck;
@@ -434,7 +431,7 @@ public static class EndRoundUtils
                     targetAchievedTeam = plrTeamHands >= plrTeamTargetCheck;
             }
 
-            if (Game.novaSystem.basicObjective.objs.Contains(NovaEnums.RoundObjectives.PlrPoints))
+            if (Game.novaSystem.basicObjective.objs.Contains(NovaEnums.RoundObjectives.ATLEAST_TARGET_POINTS))
             {
                 if (targetAchievedPlr == false)
                     targetAchievedPlr = plrScrapPoints >= plrTargetCheck;
@@ -442,7 +439,7 @@ public static class EndRoundUtils
                     targetAchievedTeam = plrTeamScrapPoints >= plrTeamTargetCheck;
             }
 
-            if (Game.novaSystem.basicObjective.objs.Contains(NovaEnums.RoundObjectives.PlrHandsOverPlrPoints))
+            if (Game.novaSystem.basicObjective.objs.Contains(NovaEnums.RoundObjectives.EXACT_TARGET_HANDS))
             {
                 // This check needs an exact match. Winning more hands than the target does not
                 // count here, unlike the >= checks around it.
@@ -460,7 +457,7 @@ public static class EndRoundUtils
                     targetAchievedTeam = plrTeamScrapPoints >= plrTeamTargetCheck;
             }
 
-            if (Game.novaSystem.basicObjective.objs.Contains(NovaEnums.RoundObjectives.PlrPointsOverMinTeamHand))
+            if (Game.novaSystem.basicObjective.objs.Contains(NovaEnums.RoundObjectives.MIN_POINTS_AND_TARGET_HANDS))
             {
                 if (targetAchievedPlr == false)
                     targetAchievedPlr = rs.scrapPoints >= Game.novaSystem.curVariant.roundMinPoints && plrHands >= Game.novaSystem.curVariant.roundTargetHands;
@@ -468,7 +465,7 @@ public static class EndRoundUtils
                     targetAchievedTeam = plrTeamScrapPoints >= Game.novaSystem.curVariant.roundMinPoints && plrTeamHands >= Game.novaSystem.curVariant.roundTargetHands;
             }
 
-            if (Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAYER || Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAYER_OR_TEAM)
+            if (Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAYER_ONLY || Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAY_AND_TEAM_BOTH)
             {
                 // plrReachedStatus is never changed from true, so this simply copies
                 // targetAchievedPlr.
@@ -481,7 +478,7 @@ public static class EndRoundUtils
                     
 
             }
-            if (Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.TEAM || Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAYER_OR_TEAM)
+            if (Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.TEAM_ONLY || Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAY_AND_TEAM_BOTH)
             {
                 // Several players on one team write to the same team stats. The last teammate
                 // processed sets reachedTarget, and with the same team figures each one gets the
@@ -538,7 +535,7 @@ public static class EndRoundUtils
                 RoundStats rs = plr.bidCurRound;
                 RoundStats trs = Round.curRound.TeamStats(plr.team);
 
-                if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.NONE)
+                if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.NA)
                 {
                     if (rs.reachedTarget || trs.reachedTarget)
                     {
@@ -557,7 +554,7 @@ public static class EndRoundUtils
                     /// where there is no bid criteria for winning
                     if (Round.curRound.BiddingHostPlayer().team == plr.team)
                     {
-                        if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.PLR_TEAM_BID)
+                        if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.JUSTME)
                         {
                             if (rs.reachedTarget)
                             {
@@ -571,7 +568,7 @@ public static class EndRoundUtils
                                 penaltyTeam = plr.team;
                             }
                         }
-                        else if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.TEAM_TOTAL)
+                        else if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.TEAM)
                         {
                             if (trs.reachedTarget)
                             {
@@ -627,21 +624,21 @@ public static class EndRoundUtils
             int plrTeamScrapPoints = RndStatsUtils.TeamScrapPointsInt(Round.curRound, plr.team);
             int plrTeamHands = RndStatsUtils.TeamHands(Round.curRound, plr.team);
 
-            // PLAYER_OR_TEAM needs both the player flag and the team flag here, which is stricter
+            // PLAY_AND_TEAM_BOTH needs both the player flag and the team flag here, which is stricter
             // than the marking in ProcessBasicObjective.
-            if ((targetAchievedPlr == true && Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAYER)
-                || (targetAchievedTeam == true && Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.TEAM)
-                || (targetAchievedPlr == true && targetAchievedTeam == true && Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAYER_OR_TEAM)
+            if ((targetAchievedPlr == true && Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAYER_ONLY)
+                || (targetAchievedTeam == true && Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.TEAM_ONLY)
+                || (targetAchievedPlr == true && targetAchievedTeam == true && Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAY_AND_TEAM_BOTH)
                 )
             {
                 // A null winTeam lets every qualifying player score, for example in
                 // multiple-winner games or when no team was picked.
                 if ((Round.curRound.winTeam == null) || (Round.curRound.winTeam == plr.team))
                 {
-                    if (Game.novaSystem.basicObjective.basicPlayerPointsEarned == BasicPointsEarned.PLAYER_BASIC_HANDS_BID_MIN
-                        || Game.novaSystem.basicObjective.basicTeamPointsEarned == BasicPointsEarned.PLAYER_BASIC_HANDS_BID_MIN
-                        || Game.novaSystem.basicObjective.basicPlayerPointsEarned == BasicPointsEarned.PLAYER_BASIC_HANDS_BID_MAX
-                        || Game.novaSystem.basicObjective.basicTeamPointsEarned == BasicPointsEarned.PLAYER_BASIC_HANDS_BID_MAX
+                    if (Game.novaSystem.basicObjective.basicPlayerPointsEarned == BasicPointsEarned.BID_HANDS
+                        || Game.novaSystem.basicObjective.basicTeamPointsEarned == BasicPointsEarned.BID_HANDS
+                        || Game.novaSystem.basicObjective.basicPlayerPointsEarned == BasicPointsEarned.BID_POINTS
+                        || Game.novaSystem.basicObjective.basicTeamPointsEarned == BasicPointsEarned.BID_POINTS
 
                         )
                     {
@@ -655,7 +652,7 @@ public static class EndRoundUtils
                             trs.basicPoints += basicTeam;
                             logStr += " Basic Points Team1> " + basicTeam;
 
-                            if (Game.novaSystem.basicObjective.basicTeamPenaltyPoints == PenltyPointsLost.HAND_GOT_LESS_THAN_BID)
+                            if (Game.novaSystem.basicObjective.basicTeamPenaltyPoints == PenltyPointsLost.MULTIPLY_EXTRA_HANDS)
                             {
                                 // Hands minus bid is zero or more once the team target is met, so
                                 // this adds a penalty only for overtricks, for example 7 hands on
@@ -690,8 +687,8 @@ public static class EndRoundUtils
                             }
                         }
                     }
-                    else if (Game.novaSystem.basicObjective.basicPlayerPointsEarned == BasicPointsEarned.PLAYER_BASIC_HANDS_ACTUAL
-                        || Game.novaSystem.basicObjective.basicTeamPointsEarned == BasicPointsEarned.PLAYER_BASIC_HANDS_ACTUAL
+                    else if (Game.novaSystem.basicObjective.basicPlayerPointsEarned == BasicPointsEarned.NUM_HANDS
+                        || Game.novaSystem.basicObjective.basicTeamPointsEarned == BasicPointsEarned.NUM_HANDS
                         )
                     {
                         float basicPlr = (rs.handsNum * Game.novaSystem.basicObjective.basicPlayerMultiplier);
@@ -705,8 +702,8 @@ public static class EndRoundUtils
                         }
                     }
                     else if (
-                        Game.novaSystem.basicObjective.basicPlayerPointsEarned == BasicPointsEarned.PLAYER_BASIC_POINTS_ACTUAL
-                        || Game.novaSystem.basicObjective.basicTeamPointsEarned == BasicPointsEarned.PLAYER_BASIC_POINTS_ACTUAL
+                        Game.novaSystem.basicObjective.basicPlayerPointsEarned == BasicPointsEarned.NUM_POINTS
+                        || Game.novaSystem.basicObjective.basicTeamPointsEarned == BasicPointsEarned.NUM_POINTS
                         )
                     {
                         // Points actual is the raw player scrap points, with no multiplier and no
@@ -715,8 +712,8 @@ public static class EndRoundUtils
                         rs.basicPoints += basicPlr;
                         logStr += " Basic Points Player3> " + basicPlr;
                     }
-                    else if (Game.novaSystem.basicObjective.basicPlayerPointsEarned == BasicPointsEarned.PLAYER_BASIC_VALUE_FIXED
-                        || Game.novaSystem.basicObjective.basicTeamPointsEarned == BasicPointsEarned.PLAYER_BASIC_VALUE_FIXED
+                    else if (Game.novaSystem.basicObjective.basicPlayerPointsEarned == BasicPointsEarned.STATIC_POINTS
+                        || Game.novaSystem.basicObjective.basicTeamPointsEarned == BasicPointsEarned.STATIC_POINTS
                         )
                     {
                         float basicPlr = Game.novaSystem.basicObjective.basicPlayerPoints;
@@ -732,8 +729,8 @@ public static class EndRoundUtils
                     logStr += "\n";
 
 
-                    if (Game.novaSystem.basicObjective.bonusPlayerPointsEarned == BonusPointsEarned.PLAYER_BONUS_HANDS_OVERACHIEVED
-                        || Game.novaSystem.basicObjective.bonusTeamPointsEarned == BonusPointsEarned.PLAYER_BONUS_HANDS_OVERACHIEVED)
+                    if (Game.novaSystem.basicObjective.bonusPlayerPointsEarned == BonusPointsEarned.MULTIPLY_EXTRA_WITH_MULTIPLIER
+                        || Game.novaSystem.basicObjective.bonusTeamPointsEarned == BonusPointsEarned.MULTIPLY_EXTRA_WITH_MULTIPLIER)
                     {
                         // Bonus for hands over the bid, for example 6 hands on a bid of 4 with
                         // multiplier 5 gives 10.
@@ -750,21 +747,21 @@ public static class EndRoundUtils
                                 trs.bonusPoints += bonustTeam;
                                 logStr += " Bonus Points Team11> " + bonustTeam;
                             }
-                            else if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.SCRAP_POINTS)
+                            else if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.POINTS)
                             {
                                 float bonustTeam = (plrTeamScrapPoints - plrTeamBid) * Game.novaSystem.basicObjective.bonusTeamMultiplier;
 
                                 trs.bonusPoints += bonustTeam;
                                 logStr += " Bonus Points Team12> " + bonustTeam;
                             }
-                            else if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.NONE)
+                            else if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.NA)
                             {
                                 logStr += " Bonus Points Team13> NONE. Not a bidding Game";
                             }
                         }
                     }
-                    else if (Game.novaSystem.basicObjective.bonusPlayerPointsEarned == BonusPointsEarned.PLAYER_BONUS_POINTS_FIXED
-                        || Game.novaSystem.basicObjective.bonusTeamPointsEarned == BonusPointsEarned.PLAYER_BONUS_POINTS_FIXED)
+                    else if (Game.novaSystem.basicObjective.bonusPlayerPointsEarned == BonusPointsEarned.STATIC_POINTS
+                        || Game.novaSystem.basicObjective.bonusTeamPointsEarned == BonusPointsEarned.STATIC_POINTS)
                     {
                         float bonusPlr = Game.novaSystem.basicObjective.plrBonusPoints;
                         rs.bonusPoints += bonusPlr;
@@ -795,21 +792,21 @@ public static class EndRoundUtils
                 {
                     float penaltyPlr = 0f;
                     float penaltyTeam_ = 0f;
-                    if (Game.novaSystem.basicObjective.penaltyTeamPoints == PenltyPointsLost.BID)
+                    if (Game.novaSystem.basicObjective.penaltyTeamPoints == PenltyPointsLost.MULTIPLY_BID_NUM)
                     {
                         penaltyTeam_ = (rs.bidNum) * Game.novaSystem.basicObjective.penaltyTeamMultiplier;
                     }
-                    else if (Game.novaSystem.basicObjective.penaltyTeamPoints == PenltyPointsLost.HAND_GOT_LESS_THAN_BID)
+                    else if (Game.novaSystem.basicObjective.penaltyTeamPoints == PenltyPointsLost.MULTIPLY_EXTRA_HANDS)
                     {
                         // A shortfall gives a negative value, for example 3 hands on a bid of 5
                         // gives minus 2 times the multiplier.
                         penaltyTeam_ = (rs.handsNum - rs.bidNum) * Game.novaSystem.basicObjective.penaltyTeamMultiplier;
                     }
-                    if (Game.novaSystem.basicObjective.penaltyPlayerPoints == PenltyPointsLost.BID)
+                    if (Game.novaSystem.basicObjective.penaltyPlayerPoints == PenltyPointsLost.MULTIPLY_BID_NUM)
                     {
                         penaltyPlr = (rs.bidNum) * Game.novaSystem.basicObjective.penaltyPlayerMultiplier;
                     }
-                    else if (Game.novaSystem.basicObjective.penaltyPlayerPoints == PenltyPointsLost.HAND_GOT_LESS_THAN_BID)
+                    else if (Game.novaSystem.basicObjective.penaltyPlayerPoints == PenltyPointsLost.MULTIPLY_EXTRA_HANDS)
                     {
                         penaltyPlr = (rs.handsNum - rs.bidNum) * Game.novaSystem.basicObjective.penaltyPlayerMultiplier;
                     }

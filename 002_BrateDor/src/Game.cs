@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CGN;
 using System;
-using CGCardOrg;
 using Facebook.Unity;
 using BrateDor.Multiplayer;
 
@@ -146,10 +144,10 @@ public class Game
             // Counts the current variant's deck across all four suits; this is what cardsPerPlayer
             // splits between the players.
             return 
-            novaSystem.curVariant.deckCards[Suit.Color.SPADE].Count +
-            novaSystem.curVariant.deckCards[Suit.Color.DIAMOND].Count +
-            novaSystem.curVariant.deckCards[Suit.Color.HEART].Count +
-            novaSystem.curVariant.deckCards[Suit.Color.CLUB].Count;
+            novaSystem.curVariant.deckCards[Suit.Color.Spades].Count +
+            novaSystem.curVariant.deckCards[Suit.Color.Diamonds].Count +
+            novaSystem.curVariant.deckCards[Suit.Color.Hearts].Count +
+            novaSystem.curVariant.deckCards[Suit.Color.Clubs].Count;
 
         }
     }
@@ -443,7 +441,7 @@ public class Game
     /// </summary>
     public int playerAbsoluteUIPositionToVirtualIndex(int uiPosition)
     {
-        if(novaSystem.playDirection == NovaEnums.PlayDirn.Clwise)
+        if(novaSystem.playDirection == NovaEnums.PlayDirn.WITH_CLOCK)
         {
             if(uiPosition == 3)
             {

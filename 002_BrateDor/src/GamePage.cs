@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using UnityEngine.EventSystems;
 using BrateDor.Multiplayer;
-using GamesDatabase;
+using static GamesDatabase;
 using Facebook.Unity;
 using Firebase.Analytics;
 using Firebase.Auth;
@@ -623,20 +623,20 @@ public class GamePage : MonoBehaviour
 							    animatorTrumpIcon.gameObject.SetActive(false);
 							    UpdateTrumpIcon();
 							    
-		    		    	if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.AnyTop)
+		    		    	if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.BIDDER_HIGHEST)
 		    		    	{
 								postExecState = Game.State.NewTrick;
 		    		    	}
-		    		    	else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.Dehla ||
+		    		    	else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.RULER_5_CARDS ||
 		    		    				Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.DehlaByOne)
 		    		    	{
 								postExecState = Game.State.Distribute;
 		    		    	}
-		    		    	else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.OnlyNonDealerCanChange)
+		    		    	else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.SUIT_FIRST_BROKEN)
 		    		    	{
 		    		    		postExecState = Game.State.NewMove;		    		    		
 		    		    	}
-		    		    	else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.MasterWillSelect)
+		    		    	else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.RULER_4_CARDS)
 		    		    	{
 								postExecState = Game.State.Distribute;
 		    		    	}
@@ -668,7 +668,7 @@ public class GamePage : MonoBehaviour
 						}
 
                         //check for trump board
-                        if (lastCrd.suit == Round.curRound.trump && Game.novaSystem.startCardRstns.Contains(NovaEnums.StartCardRestriction.TrumpSuitNotPlayableFirst) && !Round.curRound.isTrumpBroken)
+                        if (lastCrd.suit == Round.curRound.trump && Game.novaSystem.startCardRstns.Contains(NovaEnums.StartCardRestriction.TRUMP_BROKEN) && !Round.curRound.isTrumpBroken)
                         {
                             TrumpBrokenToast.Show(this);
                             Round.curRound.isTrumpBroken = true;
@@ -679,7 +679,7 @@ public class GamePage : MonoBehaviour
 						if (RealignCardsForPlayersUI(Trick.curTrick.curPlayer.index))
 						{
                             //Animation: if trump is undeclared then start flash card animation
-                            if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.OnlyNonDealerCanChange && Round.curRound.trump == Suit.Color.None && Trick.curTrick.playedCards.Count > 1) {
+                            if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.SUIT_FIRST_BROKEN && Round.curRound.trump == Suit.Color.None && Trick.curTrick.playedCards.Count > 1) {
                                 Card fstCrd = Trick.curTrick.playedCards[0];
                                 Card lstCrd = Trick.curTrick.playedCards[Trick.curTrick.playedCards.Count-1];
                                 
@@ -828,7 +828,7 @@ public class GamePage : MonoBehaviour
 						AnimateNewRound();								                                                            
 					    
 					    //move forward cause trump will be selected automatically in this case
-					    if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.Pass)
+					    if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.PREDEFINED_SUIT)
 					    {
 					        Round.curRound.trump = Game.novaSystem.preTrump;
 					        
@@ -936,13 +936,13 @@ public class GamePage : MonoBehaviour
 						else
 						{
 							var fstMstr = Game.novaSystem.dealerMaster.firstRndMstr;
-							if (fstMstr == NovaEnums.FirstMaster.Not)
+							if (fstMstr == NovaEnums.FirstMaster.HIGH_A)
 							{
 								PlrUIInfoObj(Round.curRound.dealer).ShowMsgDef("Selecting 1st Round Hâkem");
 							
 								DeckUtils.BuildTrumpSelectionDistributionDeck();
 							}
-							else if (fstMstr == NovaEnums.FirstMaster.DealerLeft)
+							else if (fstMstr == NovaEnums.FirstMaster.DEALER_NEXT)
 							{
 	                            Round.curRound.master = Round.curRound.dealer.NextPlayer();
 							}
@@ -951,7 +951,7 @@ public class GamePage : MonoBehaviour
 							    LCLog.Debug("Ruler will be selected later");
 							}							
 
-							if (fstMstr != NovaEnums.FirstMaster.Not)
+							if (fstMstr != NovaEnums.FirstMaster.HIGH_A)
 							{
 						        nextState = Game.State.Distribute;
 								
@@ -965,7 +965,7 @@ public class GamePage : MonoBehaviour
         				{
         				    flashCard = cardWon;
     				    
-							if (Game.gameType == GameType.Breeds18)
+							if (Game.gameType == GameType.HOKM)
 							{
 								PlrUIInfoObj(Round.curRound.master).ShowMsgDef("I am Hâkem\n(Got first 'A')");
 							}
@@ -1009,16 +1009,16 @@ public class GamePage : MonoBehaviour
 		    			}
 				    break;
 				case Game.State.InterBid:
-		    			// Once bidding is complete, AnyTop and MasterWillSelect both give trump to
+		    			// Once bidding is complete, BIDDER_HIGHEST and RULER_4_CARDS both give trump to
 		    			// the master; other rules go straight to play.
 		    			if (Round.curRound.isBiddingComplete())
 		    			{
 		    				//process minsubsplayers bid
-		    				if (Game.novaSystem.bidding.bidMinSubsequentPlayers == NovaBid.BidSubsequentPlayers.Require)
+		    				if (Game.novaSystem.bidding.bidMinSubsequentPlayers == NovaBid.BidSubsequentPlayers.HIGHER)
 		    				{
 		    					foreach(Player pl in Game.curGame.players)
 		    					{
-		    						// Under the Require rule the last player in seat order with a
+		    						// Under the HIGHER rule the last player in seat order with a
 		    						// positive bid becomes master; later players overwrite earlier
 		    						// ones.
 		    						if (pl.bidCurRound.bidNum > 0)
@@ -1028,13 +1028,13 @@ public class GamePage : MonoBehaviour
 		    					}
 		    				}
 		    				
-		    				if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.AnyTop)
+		    				if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.BIDDER_HIGHEST)
 		    				{
 								Round.curRound.trumpPlayer = Round.curRound.master;
 		    				
 		    				    nextState = Game.State.InterTrump;
 		    				}
-		    				else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.MasterWillSelect)
+		    				else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.RULER_4_CARDS)
 		    				{
 								Round.curRound.trumpPlayer = Round.curRound.master;
 		    				
@@ -1047,7 +1047,7 @@ public class GamePage : MonoBehaviour
 		    			}
 		    			else
 		    			{
-							if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.AnyTop)
+							if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.BIDDER_HIGHEST)
 							{
 								int passCnt = 0;
 								foreach(Player pl in Game.curGame.players)
@@ -1057,7 +1057,7 @@ public class GamePage : MonoBehaviour
 										passCnt++;
 									}
 								}
-								// Four passes in AnyTop mode mean nobody took the bid, so the deck
+								// Four passes in BIDDER_HIGHEST mode mean nobody took the bid, so the deck
 								// is rebuilt and redealt from InterDeck.
 								if (passCnt == 4)
 								{
@@ -1620,7 +1620,7 @@ public class GamePage : MonoBehaviour
 		    //send deck through msg whether created localy or queued
 		    if (Game.curGame.rounds.Count == 1)
 		    {
-				if (Round.curRound.master == null && (Game.novaSystem.dealerMaster.firstRndMstr == NovaEnums.FirstMaster.Not))
+				if (Round.curRound.master == null && (Game.novaSystem.dealerMaster.firstRndMstr == NovaEnums.FirstMaster.HIGH_A))
 				{
 					curMsgQueue = LCMultiMsging.SendDeckRulerSelection(Game.curGame.rounds.Count);
 				}
@@ -1926,7 +1926,7 @@ public class GamePage : MonoBehaviour
 							//Display why this is not the right card
 							if (Trick.curTrick.playedCards.Count == 0)
 							{
-							    if (Game.gameType == GameType.MyHand) {
+							    if (Game.gameType == GameType.SPADES) {
 							        plrSystem.ShowMsgDef("You can't start with Spades since its not broken");
 							    } else {
 							        plrSystem.ShowMsgDef("You can't start with this suit");
@@ -2008,7 +2008,7 @@ public class GamePage : MonoBehaviour
 			// Ruler-selection deal: cards keep going to the same player until they get a card with
 			// imgVal 1 (and are not the dealer), then the deal moves on; after the fourth such
 			// card it stays on that player.
-			if (Round.curRound.master == null && Game.novaSystem.dealerMaster.firstRndMstr == NovaEnums.FirstMaster.Not) {
+			if (Round.curRound.master == null && Game.novaSystem.dealerMaster.firstRndMstr == NovaEnums.FirstMaster.HIGH_A) {
 			    if (cardScript.imgVal == 1 && curPl != Round.curRound.dealer) {
 			        ++noHukumFoundCount;
 			        if (noHukumFoundCount < 4) {
@@ -2128,10 +2128,10 @@ public class GamePage : MonoBehaviour
 	    		Round.curRound.distCardsTemp.Remove(crdAlter);
 	    	}
 	    	
-	    	if (Game.gameType == GameType.Breeds18)
+	    	if (Game.gameType == GameType.HOKM)
 	    	{
 	    	    // Once only rndImpStopCards cards have been dealt, dealing pauses for trump
-	    	    // selection (Breeds18) or bidding (Bourne29); the rest are dealt afterwards.
+	    	    // selection (HOKM) or bidding (TWENTY_NINE); the rest are dealt afterwards.
 	    	    if (Round.curRound.distCardsTemp.Count == (Round.curRound.cards.Count - Game.novaSystem.rndImpStopCards))
 	    		{
 					Round.curRound.trumpPlayer = Round.curRound.master;
@@ -2139,7 +2139,7 @@ public class GamePage : MonoBehaviour
 	    		    nextState = Game.State.InterTrump;
 	    		}
 	    	}
-	    	else if (Game.gameType == GameType.Bourne29) {
+	    	else if (Game.gameType == GameType.TWENTY_NINE) {
 	    	    Debug.Log("Game is 29 > TempCount " + Round.curRound.distCardsTemp.Count);
 	    	    Debug.Log("Game is 29 > Total Cards " + Round.curRound.cards.Count);
 	    	    Debug.Log("Game is 29 > StopLoc " + Game.novaSystem.rndImpStopCards);
@@ -2154,7 +2154,7 @@ public class GamePage : MonoBehaviour
         	{
         		Round.curRound.distCardsTemp = null;
 	    	    
-				if (Game.novaSystem.bidding.bidDefines != NovaBid.BidDefination.Blind)
+				if (Game.novaSystem.bidding.bidDefines != NovaBid.BidDefination.NA)
 				{
 	    			if (!Round.curRound.isBiddingComplete())
 	    			{
@@ -2189,7 +2189,7 @@ public class GamePage : MonoBehaviour
 		Player plr = Game.curGame.players[plIndex];
 
 		// Clockwise play sorts by descending posVal; anticlockwise sorts ascending.
-		if (Game.playDirection == NovaEnums.PlayDirn.Clockwise) {
+		if (Game.playDirection == NovaEnums.PlayDirn.WITH_CLOCK) {
 		    plr.cards.Sort ((x, y) => y.posVal.CompareTo(x.posVal));
 		} else {
 		    plr.cards.Sort ((x, y) => x.posVal.CompareTo (y.posVal));
@@ -2364,7 +2364,7 @@ public class GamePage : MonoBehaviour
 			
 			try 
 			{
-			if (Game.curGame.rounds.Count > 0 && Game.gameType != GameType.TestGame) {
+			if (Game.curGame.rounds.Count > 0 && Game.gameType != GameType.CALL_BREAK) {
             	//total scores
 	            for(int j = 0; j < Game.curGame.teams.Count; j++) {
 	            	Player plr = Game.curGame.playerAtAbsoluteUIPosition(j);
@@ -2663,7 +2663,7 @@ public class GamePage : MonoBehaviour
     		}
 	    }
 	    
-	    if (Game.gameType == GameType.TestGame)
+	    if (Game.gameType == GameType.CALL_BREAK)
 	    {
 	        msg = "I Call " + bidNum;
 	    }

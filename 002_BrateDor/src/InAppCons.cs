@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameBrains;
 using UnityEngine.Purchasing;
 
 public static class InAppCons {

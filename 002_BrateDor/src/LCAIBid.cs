@@ -30,7 +30,7 @@ public class LCAIBid
             LOGBid(msg + " :False :NO KOT because partner declared KOT");
             return -1;
         }
-        for (Suit.Color suit = Suit.Color.HEARTS; suit <= Suit.Color.SPADES; suit++)
+        for (Suit.Color suit = Suit.Color.Clubs; suit <= Suit.Color.Hearts; suit++)
         {
             List<Card> cards = pl.cards.FindAll(x => x.suit == suit);
             if (cards.Count > 0)
@@ -199,11 +199,11 @@ public class LCAIBid
         int minBid = Round.curMinBid();
         int maxBid = Round.curMaxBid(pl);
         // With no trump set yet, the trump this player would choose is used for evaluation.
-        Suit.Color trump = Round.curRound.trump != Suit.Color.NOSUIT ? Round.curRound.trump : LCAITrump.ProposedAITrump(pl);
+        Suit.Color trump = Round.curRound.trump != Suit.Color.None ? Round.curRound.trump : LCAITrump.ProposedAITrump(pl);
         int finalBidNum = 0;
         string msg = "ProposedNormalBid(): " + pl.logName;
         int extra1SuitBids = 0;
-        for (Suit.Color suit = Suit.Color.HEARTS; suit <= Suit.Color.SPADES; suit++)
+        for (Suit.Color suit = Suit.Color.Clubs; suit <= Suit.Color.Hearts; suit++)
         {
             if (suit != trump)
             {
@@ -233,7 +233,7 @@ public class LCAIBid
 
             }
         }
-        if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.LOBBY_BID)
+        if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.TEAM)
         {
             if (extra1SuitBids > 0)
             {
@@ -243,7 +243,7 @@ public class LCAIBid
             else
             {
                 // With no such suit, more than one imgVal 12 card anywhere counts one trick. In
-                // YOUR_BID mode, three are needed.
+                // JUSTME mode, three are needed.
                 List<Card> qSuitCards = pl.cards.FindAll(x => x.imgVal == 12);
                 if (qSuitCards.Count > 1)
                 {
@@ -252,7 +252,7 @@ public class LCAIBid
                 }
             }
         }
-        else if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.YOUR_BID)
+        else if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.JUSTME)
         {
             if (extra1SuitBids > 1)
             {
@@ -270,7 +270,7 @@ public class LCAIBid
             }
         }
 
-        if (trump != Suit.Color.NOSUIT)
+        if (trump != Suit.Color.None)
         {
             msg += " Trump> " + trump.ToString();
             List<Card> trumpCards = pl.cards.FindAll(x => x.suit == trump);
@@ -309,7 +309,7 @@ public class LCAIBid
         }
 
         msg += " TOTAL> " + finalBidNum;
-        if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.LOBBY_BID)
+        if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.TEAM)
         {
             // Ends on the last other player whose bid reached minBid, taken as the current high
             // bidder.
@@ -360,9 +360,9 @@ public class LCAIBid
             }
             msg += " AFTER Adding Team Bid> " + finalBidNum;
             LCLog.Debug("minBid: " + minBid);
-            if (Game.novaSystem.bidding.bidMinSubsequentPlayers == NovaBid.BidSubsequentPlayers.MIN_BID_MATCH)
+            if (Game.novaSystem.bidding.bidMinSubsequentPlayers == NovaBid.BidSubsequentPlayers.HIGHER)
             {
-                // Under MIN_BID_MATCH, a bid below the minimum becomes 0, meaning a pass.
+                // Under HIGHER, a bid below the minimum becomes 0, meaning a pass.
                 if (finalBidNum < minBid)
                 {
                     finalBidNum = 0;
@@ -370,9 +370,9 @@ public class LCAIBid
                 msg += " MODIF2> " + finalBidNum;
             }
         }
-        else if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.YOUR_BID)
+        else if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.JUSTME)
         {
-            // In YOUR_BID mode, strong hands shade down by 2 or 1, then the result is raised to at
+            // In JUSTME mode, strong hands shade down by 2 or 1, then the result is raised to at
             // least minBid.
             if (finalBidNum >= 9)
             {

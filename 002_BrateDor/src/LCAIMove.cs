@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Stores;
 
 public static class LCAIMove
 {
@@ -139,7 +138,7 @@ public static class LCAIMove
         playableCards = new List<Card>();
         List<Card> nonTrumpCard;
         if (!Round.curRound.isTrumpBroken &&
-            Game.novaSystem.startCardRstns.Contains(NovaEnums.StartCardRestriction.BREAK_TRUMP))
+            Game.novaSystem.startCardRstns.Contains(NovaEnums.StartCardRestriction.TRUMP_BROKEN))
         {
             nonTrumpCard = pl.cards.FindAll(x => x.suit != Round.curRound.trump);
             if (nonTrumpCard.Count > 0)
@@ -160,7 +159,7 @@ public static class LCAIMove
 
         foreach (NovaEnums.FollowCardRestriction rstn in Game.novaSystem.followCardRstns)
         {
-            if(rstn == NovaEnums.FollowCardRestriction.HIGH_SAME)
+            if(rstn == NovaEnums.FollowCardRestriction.SAME_COLOUR_HIGH_WIN)
             {
                 if (wonCard.suit == startCard.suit &&
                     sameColorCards.Count > 0)
@@ -174,7 +173,7 @@ public static class LCAIMove
                     }
                 }
             }
-            else if(rstn == NovaEnums.FollowCardRestriction.SAME)
+            else if(rstn == NovaEnums.FollowCardRestriction.SAME_COLOUR_ANY)
             {               
                 if (sameColorCards.Count > 0)
                 {
@@ -183,7 +182,7 @@ public static class LCAIMove
                     return;
                 }
             }
-            else if(rstn == NovaEnums.FollowCardRestriction.SAME_HIGH_ON_PROTECT_TRUMP_ELSE_TRUMP)
+            else if(rstn == NovaEnums.FollowCardRestriction.TRUMP_COLOUR_HIGH_WIN)
             {
                 if (trumpColorCards.Count > 0)
                 {
@@ -212,7 +211,7 @@ public static class LCAIMove
     }
     static bool OpponentsDontHaveTrump()
     {
-        if (Round.curRound.trump == Suit.Color.NONE)
+        if (Round.curRound.trump == Suit.Color.None)
         {
             return false;
         }
@@ -328,7 +327,7 @@ public static class LCAIMove
         List<Card> medRiskRec = new List<Card>();
         List<Card> lowRiskRec = new List<Card>();
 
-        for (Suit.Color suit = Suit.Color.CLUB; suit <= Suit.Color.HEART; suit++)
+        for (Suit.Color suit = Suit.Color.Clubs; suit <= Suit.Color.Hearts; suit++)
         {
              List<Card> suitCards = playableCards.FindAll(x => x.suit == suit);
             if (suitCards.Count > 0)
@@ -444,7 +443,7 @@ public static class LCAIMove
             List<Suit.Color> suitOf06 = new List<Suit.Color>();
             List<Suit.Color> suitOf03 = new List<Suit.Color>();
             List<Suit.Color> suitOf00 = new List<Suit.Color>();
-            for (Suit.Color suit = Suit.Color.CLUB; suit <= Suit.Color.HEART; suit++)
+            for (Suit.Color suit = Suit.Color.Clubs; suit <= Suit.Color.Hearts; suit++)
             {
                 List<Card> suitCards = Round.curRound.cards.FindAll(x => x.suit == suit && x.playerRef != pl);
                 if (suitCards.Count >= 12)
@@ -540,7 +539,7 @@ public static class LCAIMove
             List<Suit.Color> suitOf06 = new List<Suit.Color>();
             List<Suit.Color> suitOf03 = new List<Suit.Color>();
             List<Suit.Color> suitOf00 = new List<Suit.Color>();
-            for (Suit.Color suit = Suit.Color.CLUB; suit <= Suit.Color.HEART; suit++)
+            for (Suit.Color suit = Suit.Color.Clubs; suit <= Suit.Color.Hearts; suit++)
             {
                 List<Card> suitCards = Round.curRound.cards.FindAll(x => x.suit == suit && x.playerRef != pl);
                 if (suitCards.Count >= 12)
@@ -617,7 +616,7 @@ public static class LCAIMove
         {
             // Attempt to make an opponent win who wants to loose
             List<Card> oppOptionCards = new List<Card>();
-            for(Suit.Color suit = Suit.Color.CLUB; suit <= Suit.Color.HEART; suit++)
+            for(Suit.Color suit = Suit.Color.Clubs; suit <= Suit.Color.Hearts; suit++)
             {
                 List<Card> suitCards = Round.curRound.cards.FindAll(x => x.suit == suit);
                 if (suitCards.Count >= Game.curGame.cardsPerPlayer - 5)
@@ -773,11 +772,11 @@ public static class LCAIMove
         // low cards so we wont loose points
         // Play non point low card from those cards where we have very
         // few cards. in both case, we can use trump to win
-        Card recCard = RecommendedLowQuantitySuitsCard(pl);
-        if(recCard != null)
+        Card lowQtyCard = RecommendedLowQuantitySuitsCard(pl);
+        if(lowQtyCard != null)
         {
-            LogAIMoveAlgo(1061, recCard, "Low quantity suit found. Start with that card");
-            return recCard;
+            LogAIMoveAlgo(1061, lowQtyCard, "Low quantity suit found. Start with that card");
+            return lowQtyCard;
         }
 
         // Stop Fallback
@@ -998,8 +997,8 @@ public static class LCAIMove
             return SameColourWithMaxPointsToWinCardORLowValAndLowPointsIgnoringPartner(pl);
         }
 
-        if(Round.curRound.trump == Suit.Color.NONE &&
-           Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.BREAK)
+        if(Round.curRound.trump == Suit.Color.None &&
+           Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.SUIT_FIRST_BROKEN)
         {
             finalRec = TrumpDeclarationCardForSuitBrokenTrump(pl);
             LogAIMoveAlgo(2899, finalRec, "Trump declaration card");
@@ -1081,7 +1080,7 @@ public static class LCAIMove
     }
     static bool PlayIsForPoints(Player pl)
     {
-        if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.POINTS_28 &&
+        if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.POINTS &&
             anyPointCardLeft)
         {
             return true;
@@ -1429,8 +1428,8 @@ public static class LCAIMove
             return finalRec;
         }
 
-        if(Round.curRound.trump == Suit.Color.NONE &&
-           Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.BREAK)
+        if(Round.curRound.trump == Suit.Color.None &&
+           Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.SUIT_FIRST_BROKEN)
         {
             finalRec = TrumpDeclarationCardForSuitBrokenTrump(pl);
             LogAIMoveAlgo(22091, finalRec, "Trump declaration card X");
@@ -1467,7 +1466,7 @@ public static class LCAIMove
         // low_low  = i have not cards left
         // myl      = my left cards
         // othl     = left cards who have not played yet
-        for (Suit.Color suitLoop = Suit.Color.CLUB; suitLoop <= Suit.Color.HEART; suitLoop++)
+        for (Suit.Color suitLoop = Suit.Color.Clubs; suitLoop <= Suit.Color.Hearts; suitLoop++)
         {
             if (suitLoop != Round.curRound.trump)
             {
@@ -1524,7 +1523,7 @@ public static class LCAIMove
             }
         }
 
-        Suit.Color finalSuitRec = Suit.Color.NONE;
+        Suit.Color finalSuitRec = Suit.Color.None;
 
         if (PlayIsForPoints(pl))
         {
@@ -1546,7 +1545,7 @@ public static class LCAIMove
             }
         }
 
-        if (finalSuitRec == Suit.Color.NONE)
+        if (finalSuitRec == Suit.Color.None)
         {
             if (medPriorHighSafeList.Count > 0)
             {
@@ -1566,7 +1565,7 @@ public static class LCAIMove
             }
         }
 
-        if (finalSuitRec != Suit.Color.NONE)
+        if (finalSuitRec != Suit.Color.None)
         {
             List<Card> finallyRecSUits = playableCards.FindAll(x => x.suit == finalSuitRec);
             if (finallyRecSUits.Count > 0)
@@ -1615,25 +1614,25 @@ public static class LCAIMove
     static List<Card> GetSafeCardsList(Player pl, CardFindType cFindType)
     {
         List<Card> safeHCards = new List<Card>();
-        Card maxS = FindSafeCardOfColor(pl, Suit.Color.SPADE, cFindType);
+        Card maxS = FindSafeCardOfColor(pl, Suit.Color.Spades, cFindType);
         if (maxS != null && playableCards.Contains(maxS))
         {
             safeHCards.Add(maxS);
         }
 
-        Card maxC = FindSafeCardOfColor(pl, Suit.Color.CLUB, cFindType);
+        Card maxC = FindSafeCardOfColor(pl, Suit.Color.Clubs, cFindType);
         if (maxC != null && playableCards.Contains(maxC))
         {
             safeHCards.Add(maxC);
         }
 
-        Card maxD = FindSafeCardOfColor(pl, Suit.Color.DIAMOND, cFindType);
+        Card maxD = FindSafeCardOfColor(pl, Suit.Color.Diamonds, cFindType);
         if (maxD != null && playableCards.Contains(maxD))
         {
             safeHCards.Add(maxD);
         }
 
-        Card maxH = FindSafeCardOfColor(pl, Suit.Color.HEART, cFindType);
+        Card maxH = FindSafeCardOfColor(pl, Suit.Color.Hearts, cFindType);
         if (maxH != null && playableCards.Contains(maxH))
         {
             safeHCards.Add(maxH);
@@ -1779,7 +1778,7 @@ public static class LCAIMove
         if (pl.PartnerPlayer() != null &&
             !pl.PartnerPlayer().aiData.DefinitDontHaveSuit(Round.curRound.trump))
         {
-            for (Suit.Color suitLoop = Suit.Color.CLUB; suitLoop <= Suit.Color.HEART; suitLoop++)
+            for (Suit.Color suitLoop = Suit.Color.Clubs; suitLoop <= Suit.Color.Hearts; suitLoop++)
             {
                 // If Partner definitely does not have this suit, PartnerKOTSafeality must be calculated here
                 // Current logic does not have strict definition for safety of this calls, so proceed only if i have low cards
@@ -2017,8 +2016,8 @@ public static class LCAIMove
             else
             {
                 // At this point we don't have same colour card and my partner is winning
-                if (Round.curRound.trump == Suit.Color.NONE &&
-                    Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.BREAK)
+                if (Round.curRound.trump == Suit.Color.None &&
+                    Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.SUIT_FIRST_BROKEN)
                 {
                     finalRec = TrumpDeclarationCardForSuitBrokenTrump(pl);
                     LogAIMoveAlgo(3891, finalRec, "Trump declaration card 1");
@@ -2050,8 +2049,8 @@ public static class LCAIMove
         }
         else
         {
-            if (Round.curRound.trump == Suit.Color.NONE &&
-                Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.BREAK)
+            if (Round.curRound.trump == Suit.Color.None &&
+                Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.SUIT_FIRST_BROKEN)
             {
                 finalRec = TrumpDeclarationCardForSuitBrokenTrump(pl);
                 LogAIMoveAlgo(3892, finalRec, "Trump declaration card 2");
@@ -2293,8 +2292,8 @@ public static class LCAIMove
             return SameColourWithMaxPointsToWinCardORLowValAndLowPointsIgnoringPartner(pl);
         }
 
-        if (Round.curRound.trump == Suit.Color.NONE &&
-                   Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.BREAK)
+        if (Round.curRound.trump == Suit.Color.None &&
+                   Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.SUIT_FIRST_BROKEN)
         {
             finalRec = TrumpDeclarationCardForSuitBrokenTrump(pl);
             LogAIMoveAlgo(4891, finalRec, "Trump declaration card 2");

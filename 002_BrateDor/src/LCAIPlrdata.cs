@@ -47,7 +47,7 @@ public class LCAIPlrData
 
             //Track Don't Care About Suits
             //Only in 3rd or 4th is their partner the definite winner.
-            if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.Points && Game.IsTeamSetup() && playCounter >= 2 && c.playerRef.PartnerPlayer() == Trick.curTrick.wonPlayer)
+            if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.POINTS && Game.IsTeamSetup() && playCounter >= 2 && c.playerRef.PartnerPlayer() == Trick.curTrick.wonPlayer)
             {
                 LOGAIPlrdata(c.playerRef.logName + " > Doesn't Care " + ledCard.suit);
                 if (!d.suitsDontCareAboutForPoints.Contains(ledCard.suit))
@@ -60,9 +60,9 @@ public class LCAIPlrData
             playCounter++;
         }
 
-        // Relies on enum order: every value from Hearts through NoTrump is checked, whether or not
+        // Relies on enum order: every suit from Clubs through Hearts is checked, whether or not
         // the deck holds it.
-        for (Suit.Color suitLoop = Suit.Color.Hearts; suitLoop <= Suit.Color.NoTrump; suitLoop++)
+        for (Suit.Color suitLoop = Suit.Color.Clubs; suitLoop <= Suit.Color.Hearts; suitLoop++)
         {
             // Find returns null when no card in the round's remaining cards of this suit carries
             // points, which makes the suit worthless for points to everyone.

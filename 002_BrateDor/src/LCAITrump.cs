@@ -1,4 +1,3 @@
-using MeldaVel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,17 +25,17 @@ public static class LCAITrump
         {
             return Suit.Color.Diamonds;
         }
-        else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.DealerChoice || Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.SelectTwoPass)
+        else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.RULER_ALL_CARDS || Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.SelectTwoPass)
         {
             cardsToEval.AddRange(pl.cards);
         }
-        else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.FourPass)
+        else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.RULER_4_CARDS)
         {
             // Only the first four cards are evaluated; GetRange throws if the hand holds fewer
             // than four.
             cardsToEval.AddRange(pl.cards.GetRange(0, 4));
         }
-        else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.FivePass)
+        else if (Game.novaSystem.trmpSel == NovaEnums.TrumpSelection.RULER_5_CARDS)
         {
             // Same as above with five cards.
             cardsToEval.AddRange(pl.cards.GetRange(0, 5));
@@ -92,7 +91,7 @@ public static class LCAITrump
         }
 
         // Indexing [1] throws when the deck has fewer than two suits; the catch reports it and
-        // falls through to NoTrump.
+        // falls through to None.
         try
         {
             // Picks the most numerous suit that also ranks first or second by total value.
@@ -100,7 +99,7 @@ public static class LCAITrump
             // Hearts is returned.
             for (int i = 0; i < suitCountOrderList.Count; i++)
             {
-                if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.Tricks)
+                if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.HANDS)
                 {
                     if (suitCountOrderList[i] == gameValOrderList[0] || suitCountOrderList[i] == gameValOrderList[1])
                         return suitCountOrderList[i].suit;
@@ -120,7 +119,7 @@ public static class LCAITrump
 
         // Also reached when the loop finds no match, which cannot happen once the lists hold two
         // or more suits.
-        return Suit.Color.NoTrump;  //Return None now if the first sort selection fails
+        return Suit.Color.None;  //Return None now if the first sort selection fails
     }
     static void LogTrumpSelected(int algo)
     {

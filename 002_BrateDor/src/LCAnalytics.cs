@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.UI;
-using GameBrains;
 using System;
 using Facebook.Unity;
 
@@ -124,7 +123,7 @@ public static class LCAnalytics
     /// the general event uses them in its name. The base dictionary is not changed by the Answers
     /// copy.
     /// </summary>
-    public static void Exception(System.Exception ex, string action, string label)
+    public static void Exception(System.Exception ex, string action, string label = null)
     {
         Dictionary <string, object> eventParams = new Dictionary <string, object> ();
         eventParams.Add ("gamemode", Game.gameStrMode);

@@ -82,7 +82,7 @@ public class LCAudioEffects : MonoBehaviour
     public static void Play(EffectID effectID)
     {
         // Sound turned off in storage returns early, before the prefab is ever instantiated.
-        if (LCStorage.soundState() == LCStorage.SndState.sndState_off)
+        if (LCStorage.soundState() == LCStorage.SwitchStateEnum.OFF)
         {
             return;
         }

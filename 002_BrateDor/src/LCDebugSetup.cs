@@ -25,6 +25,7 @@ public static class LCDebugSetup
     public static bool aiMoveLog = false;
     public static bool aiBidLog = false;
     public static bool aiPlrDataLog = false;
+    public static bool trickWinLog = false;
     public static bool analyticsLog = false;
     public static bool plrPicsLog = false;
     public static bool isSingleMultiplayerGame = true;

@@ -1,9 +1,9 @@
 /// <summary>
-/// WAITING is the zero value, so an unmarked message reads as waiting.
+/// READY is the zero value, so a new queue or message is ready for the service to send.
 /// </summary>
 public enum LCFireMsgQueueStatus
 {
-    WAITING,
+    READY,
     STARTED,
     SUCCESS,
     FAILED

@@ -515,21 +515,3 @@ public static class LCMultiplayer  {
 
 
 }
-
-/// <summary>
-/// Values are explicit so the numbers stay stable in logs or storage.
-/// </summary>
-public enum PlayerLeaveMethod
-{
-	Click = 0,
-	GotKicked = 1 + 0,
-	DidKick = 2 + 0,
-	AutoLeave = 3,
-}
-
-public enum PlayerJoinMethod
-{
-	Position = 0,
-	Mapping,
-	Info,
-}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using StateGUI;
 using System;
 using UnityEngine.UI;
 

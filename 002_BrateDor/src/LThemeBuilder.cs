@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using System.IO;
 using System.Linq;
-using GamesDatabase;
+using static GamesDatabase;
 using UnityEngine.UI;
 
 public static class LThemeBuilder
@@ -874,7 +874,7 @@ public static class LThemeBuilder
         // Game types with no case add nothing beyond theme 0.
         switch(LCardsSetup.gameTypeBundle) {
             case GameType.Solitaire: ret.Add(9);break;
-            case GameType.Cribbage: ret.Add(6);break;
+            case GameType.CRIBBAGE: ret.Add(6);break;
         }
 
         if (LCardsSetup.isProVersion)
@@ -890,7 +890,7 @@ public static class LThemeBuilder
         switch (LCardsSetup.gameTypeBundle)
         {
             case GameType.Solitaire: return 9; // green new theme
-            case GameType.Cribbage: return 6; // cribbage blue
+            case GameType.CRIBBAGE: return 6; // cribbage blue
             default: return 0; //legacy wood
         }
     }
@@ -946,7 +946,7 @@ public static class LThemeBuilder
         switch (LCardsSetup.gameTypeBundle)
         {
             case GameType.Solitaire: return 11; //green back
-            case GameType.Cribbage: return 10; //blue back
+            case GameType.CRIBBAGE: return 10; //blue back
             default: return 0; // old wood one
         }
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CGN;
 using System;
 
 /// <summary>
@@ -98,7 +97,7 @@ public class Player
     /// Turns the seat back into a bot by dropping its remote identity. The default name depends on
     /// where the seat sits in Game.curGame.players.
     /// </summary>
-    public void RestoreBot(bool updateGamePage)
+    public void RestoreBot(bool updateGamePage = false)
     {
         mlpInfo = false;
         mlpPosition = false;
@@ -121,7 +120,7 @@ public class Player
         get
         {
             int retVal = positionIndex();
-            if (Game.novaSystem.playDirection == NovaEnums.PlayDirn.Clwise)
+            if (Game.novaSystem.playDirection == NovaEnums.PlayDirn.WITH_CLOCK)
             {
                 if (retVal == 1)
                 {
@@ -172,7 +171,7 @@ public class Player
     public int positionPlayDrnIndex()
     {
         int retVal = positionIndex();
-        if (Game.playDirection == NovaEnums.PlayDirn.AntiClwise)
+        if (Game.playDirection == NovaEnums.PlayDirn.ANTI_CLOCKWISE)
         {
             return retVal;
         }
@@ -224,7 +223,7 @@ public class Player
     /// </summary>
     public string bidText()
     {
-        if (Game.novaSystem.bidding.bidDefines != NovaBid.BidDefination.BidNone)
+        if (Game.novaSystem.bidding.bidDefines != NovaBid.BidDefination.NA)
         {
             RoundStats stats = bidCurRound;
 
@@ -240,7 +239,7 @@ public class Player
                     return WinTextPart1();
                 }
                 else
-                if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.CollBidIndi)
+                if (Game.novaSystem.bidding.bidFor == NovaBid.BidIsFor.TEAM)
                 {
                     return WinTextPart1() + " / " + RndStatsUtils.TeamBid(Round.curRound, team);
                 }
@@ -266,9 +265,9 @@ public class Player
 
     string WinTextPart1()
     {
-        if(Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.Hands)
+        if(Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.HANDS)
         {
-            if (Game.novaSystem.scorePlayerGamePage == NovaEnums.GameOnScoreDisPlay.Individ)
+            if (Game.novaSystem.scorePlayerGamePage == NovaEnums.GameOnScoreDisPlay.PLAYER)
             {
                 return Round.curRound.plrStats(this).handsNum + "";
             }
@@ -277,9 +276,9 @@ public class Player
                 return RndStatsUtils.TeamHands(Round.curRound, team) + "";
             }
         }
-        else if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.PointsScrap)
+        else if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.POINTS)
         {
-            if (Game.novaSystem.scorePlayerGamePage == NovaEnums.GameOnScoreDisPlay.Individ)
+            if (Game.novaSystem.scorePlayerGamePage == NovaEnums.GameOnScoreDisPlay.PLAYER)
             {
                 return Round.curRound.plrStats(this).scrapPoints + "";
             }
@@ -456,9 +455,9 @@ public class Player
 
     public void UpdateCurrentStrategy()
     {
-        if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.PointsScrap)
+        if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.POINTS)
         {
-            if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.BidNone)
+            if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.NA)
             {
                 if (Game.novaSystem.basicObjective.objs.Contains(NovaEnums.RoundObjectives.KillOpponent))
                 {
@@ -482,7 +481,7 @@ public class Player
                     primStrategy = NovaStrategy.PlayerMove.PlayLowestPoint;
                 }
             }
-            else if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.AtLeast)
+            else if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.HANDS)
             {
                 // A zero bidder in a sucker game plays high once it has taken scrap points and low
                 // while it has none. Like the other branches that read bidCurRound, this requires
@@ -508,9 +507,9 @@ public class Player
                 primStrategy = NovaStrategy.PlayerMove.PlayHighestPoint;
             }
         }
-        else if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.Hands)
+        else if (Game.novaSystem.primObjective == NovaEnums.PrimaryObjective.HANDS)
         {
-            if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.Exactly15_OverBid
+            if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.HANDS
                 && Game.novaSystem.bidding.isZeroBidSuckerGame && bidCurRound.bidNum == 0)
             {
                 if (bidCurRound.handsNum > 0)

@@ -5,5 +5,6 @@ using UnityEngine;
 /// </summary>
 public enum PlayerJoinMethod {
 	Position,
+	Mapping,
 	Info
 }

@@ -7,5 +7,6 @@ public enum PlayerLeaveMethod {
 	Cleanup,
 	BySelf,
 	Kicking,
-	GotKicked
+	GotKicked,
+	None
 }

@@ -56,7 +56,7 @@ public static class PlayerUtils {
 	
 	public static Vector2 EndCardPosition(Player pl)
 	{
-		if (Game.playDirection == NovaEnums.PlayDirn.CLOCKWISE)
+		if (Game.playDirection == NovaEnums.PlayDirn.WITH_CLOCK)
 		{
 			return MinCardPosition(pl);
 		}

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using Firebase.Analytics;
 using Firebase.Auth;
-using Assets.Scripts;
 using Firebase.Database;
 using Facebook.Unity;
 using System.IO;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CardUtility;
 
 
 /// <summary>
@@ -214,13 +213,13 @@ public static class RndStatsUtils
 
 
     /// <summary>
-    /// MASTER_SEVEN shows one decimal ("2.5"); other games cast to int, which truncates toward
+    /// CALL_BREAK shows one decimal ("2.5"); other games cast to int, which truncates toward
     /// zero, so 2.7 shows "2" and -2.7 shows "-2".
     /// </summary>
     private static string PointsInString(float points)
     {
 
-        if (Game.gameType == GamesDatabase.GameType.MASTER_SEVEN)
+        if (Game.gameType == GamesDatabase.GameType.CALL_BREAK)
         {
             return points.ToString("F1");
         }

@@ -55,20 +55,20 @@ public class RndSumHdrPlr : MonoBehaviour
 
         switch(style)
         {
-            case NovaEnums.RoundOverCell.Bid: txtClm.text = "Bid"; break;
-            case NovaEnums.RoundOverCell.HandsOnBid: txtClm.text = "Hands / Bid"; break;
-            case NovaEnums.RoundOverCell.PointsOnBid: txtClm.text = "Points / Bid"; break;
-            case NovaEnums.RoundOverCell.Hands: txtClm.text = "Hands"; break;
-            case NovaEnums.RoundOverCell.PointsCalculated: txtClm.text = "Total Points"; break;
-            case NovaEnums.RoundOverCell.PointsRaw: txtClm.text = "Points"; break;
+            case NovaEnums.RoundOverCell.PlayerBid: txtClm.text = "Bid"; break;
+            case NovaEnums.RoundOverCell.BID_HANDS: txtClm.text = "Hands / Bid"; break;
+            case NovaEnums.RoundOverCell.BID_POINTS: txtClm.text = "Points / Bid"; break;
+            case NovaEnums.RoundOverCell.HANDS: txtClm.text = "Hands"; break;
+            case NovaEnums.RoundOverCell.POINTS_TOTAL: txtClm.text = "Total Points"; break;
+            case NovaEnums.RoundOverCell.POINTS_SCRAP: txtClm.text = "Points"; break;
             case NovaEnums.RoundOverCell.PointsNegaReset: txtClm.text = "Points"; break;
             case NovaEnums.RoundOverCell.Bags: txtClm.text = "Bags"; break;
-            case NovaEnums.RoundOverCell.Bonus: txtClm.text = "Bonus"; break;
-            case NovaEnums.RoundOverCell.Penalty: txtClm.text = "Penalty"; break;
-            case NovaEnums.RoundOverCell.BonusNPenalty: txtClm.text = "Bonus / Penalty"; break;
+            case NovaEnums.RoundOverCell.BONUS: txtClm.text = "Bonus"; break;
+            case NovaEnums.RoundOverCell.TotalAllPenaltyPoints: txtClm.text = "Penalty"; break;
+            case NovaEnums.RoundOverCell.BONUS_PENALTY: txtClm.text = "Bonus / Penalty"; break;
             // The bag penalty threshold is shown in the title, e.g. "Bags / 10 bags penalty" when
             // it is 10.
-            case NovaEnums.RoundOverCell.BagsOnPenalty: txtClm.text = "Bags / " + Game.novaSystem.basicObjective.roundsBagsPenaltyAt + " bags penalty"; break;
+            case NovaEnums.RoundOverCell.BAGS_BAGSPENALTY: txtClm.text = "Bags / " + Game.novaSystem.basicObjective.roundsBagsPenaltyAt + " bags penalty"; break;
             // A column type not listed here shows "TBD" rather than an empty header.
             default: txtClm.text = "TBD"; break;
         }

@@ -1,4 +1,3 @@
-using CardUtility;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -61,9 +60,9 @@ public class Round
         // matches.
         foreach (Player pl in Game.curGame.players)
         {
-            if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.INDIVIDUAL)
+            if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.ALL_HANDS)
             {
-                if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.CiD)
+                if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.HANDS)
                 {
                     // Individual KOT under card bidding means bidding every card in the hand.
                     if (pl.bidCurRound.bidNum == Game.curGame.cardsPerPlayer)
@@ -74,9 +73,9 @@ public class Round
                     }
                 }
             }
-            else if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.TEAM)
+            else if (Game.novaSystem.kotObjective.kotIs == NovaKotObjective.KotCondition.ALL_POINTS)
             {
-                if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.PiC)
+                if (Game.novaSystem.bidding.bidDefines == NovaBid.BidDefination.POINTS)
                 {
                     if (pl.bidCurRound.bidNum == Game.curGame.totalPointsInCards)
                     {
@@ -94,13 +93,13 @@ public class Round
     }
 
     /// <summary>
-    /// With IncrementSkip the minimum is one above the highest bid at or over the first minimum.
+    /// With HIGHER the minimum is one above the highest bid at or over the first minimum.
     /// Example: first min 7, highest bid 8 gives 9.
     /// </summary>
     public static int curMinBid()
     {
         int minBid = Game.novaSystem.bidding.bidMinFirst;
-        if (Game.novaSystem.bidding.bidMinSubsequentPlayers == NovaBid.BidSubsequentPlayers.IncrementSkip)
+        if (Game.novaSystem.bidding.bidMinSubsequentPlayers == NovaBid.BidSubsequentPlayers.HIGHER)
         {
             foreach (Player pl in Game.curGame.players)
             {
@@ -115,7 +114,7 @@ public class Round
 
     public static int curMaxBid(Player pl)
     {
-        if (Game.novaSystem.bidding.bidmaxSubsequentPlayers == NovaBid.BidMaxSubsequentPlayers.IncrementOnly)
+        if (Game.novaSystem.bidding.bidmaxSubsequentPlayers == NovaBid.BidMaxSubsequentPlayers.REDUCE_PARTNER)
         {
             // Partner bids cap this player's bid. Example: max 13, partner 5 gives 8; a partner
             // bid of 0 or -1 leaves the full max.
@@ -187,13 +186,13 @@ public class Round
                 {
                     this.dealer = lastRound.dealer;
                 }
-                else if (Game.novaSystem.dealerMaster.chngRndDelr == NovaEnums.RoundDealerChange.ROTATE)
+                else if (Game.novaSystem.dealerMaster.chngRndDelr == NovaEnums.RoundDealerChange.NEXT_PLAYER_ALWAYS)
                 {
                     this.dealer = lastRound.dealer.NextPlayer();
                 }
-                else if (Game.novaSystem.dealerMaster.chngRndDelr == NovaEnums.RoundDealerChange.WIN_NOCHANGE)
+                else if (Game.novaSystem.dealerMaster.chngRndDelr == NovaEnums.RoundDealerChange.NEXT_PLAYER_IF_WINNER_TEAM_CHANGE)
                 {
-                    // WIN_NOCHANGE keeps the dealer when last round's master was on the winning
+                    // NEXT_PLAYER_IF_WINNER_TEAM_CHANGE keeps the dealer when last round's master was on the winning
                     // team, else it rotates; needs winTeam set.
                     if (lastRound.winTeam.players.Contains(lastRound.master))
                     {
@@ -222,7 +221,7 @@ public class Round
                 {
                     AutoSelectDealer();
                 }
-                else if (Game.novaSystem.dealerMaster.firstRndDelr == NovaEnums.FirstDealer.MASTER)
+                else if (Game.novaSystem.dealerMaster.firstRndDelr == NovaEnums.FirstDealer.MASTER_PREV)
                 {
                     // Needs master set first; a null master throws and lands in the catch below.
                     Round.curRound.dealer = Round.curRound.master.PrevPlayer();
@@ -236,7 +235,7 @@ public class Round
         catch (Exception e)
         {
             LCAnalytics.Exception(e, "Round", "ProcsDealer");
-            if (Game.gameMode == Game.GameMode.BelveTro)
+            if (Game.gameMode == Game.GameMode.FirePlay)
             {
                 GamePage.curInstance.SwitchToLocalGameDueToError("RndDealer", "Game Setup Tech Error #11");
             }
@@ -267,11 +266,11 @@ public class Round
                 {
                     Round.curRound.master = lastRound.master;
                 }
-                else if (Game.novaSystem.dealerMaster.chngRndMstr == NovaEnums.RoundMasterChange.ROTATE)
+                else if (Game.novaSystem.dealerMaster.chngRndMstr == NovaEnums.RoundMasterChange.NEXT_PLAYER_ALWAYS)
                 {
                     Round.curRound.master = lastRound.master.NextPlayer();
                 }
-                else if (Game.novaSystem.dealerMaster.chngRndMstr == NovaEnums.RoundMasterChange.WIN_NOCHANGE)
+                else if (Game.novaSystem.dealerMaster.chngRndMstr == NovaEnums.RoundMasterChange.NEXT_PLAYER_IF_WINNER_TEAM_CHANGE)
                 {
                     if (lastRound.winTeam.players.Contains(lastRound.master))
                     {
@@ -290,7 +289,7 @@ public class Round
                     LCLog.Debug("ProcessMaster(): Do not reselect first round master");
                     return;
                 }
-                else if (Game.novaSystem.dealerMaster.firstRndMstr == NovaEnums.FirstMaster.DEALER)
+                else if (Game.novaSystem.dealerMaster.firstRndMstr == NovaEnums.FirstMaster.DEALER_NEXT)
                 {
                     // Master is the player after the dealer, which keeps the setter's dealer =
                     // master.PrevPlayer() consistent.
@@ -305,7 +304,7 @@ public class Round
         catch (Exception e)
         {
             LCAnalytics.Exception(e, "Round", "ProcsMaster");
-            if (Game.gameMode == Game.GameMode.BelveTro)
+            if (Game.gameMode == Game.GameMode.FirePlay)
             {
                 GamePage.curInstance.SwitchToLocalGameDueToError("RndMaster", "Game Setup Tech Error #12");
             }
@@ -467,21 +466,21 @@ public class Round
         Player p3 = Game.curGame.playerAtAbsoluteUIPosition(2);
         Player p4 = Game.curGame.playerAtAbsoluteUIPosition(3);
 
-        if (Game.gameType == GamesDatabase.GameType.MASTER_SEVEN)
+        if (Game.gameType == GamesDatabase.GameType.CALL_BREAK)
         {
-            // MASTER_SEVEN needs a bid of at least 1 from all four; -1 means not yet bid.
+            // CALL_BREAK needs a bid of at least 1 from all four; -1 means not yet bid.
             if (p1.bidCurRound.bidNum >= 1 && p2.bidCurRound.bidNum >= 1 && p3.bidCurRound.bidNum >= 1 && p4.bidCurRound.bidNum >= 1)
             {
                 return true;
             }
         }
-        else if (Game.gameType == GamesDatabase.GameType.ANY_DOWN_TWO_OR_FOUR)
+        else if (Game.gameType == GamesDatabase.GameType.SPADES)
         {
             // Here 0 is a valid bid, so only the unset -1 holds bidding open.
             if (p1.bidCurRound.bidNum >= 0 && p2.bidCurRound.bidNum >= 0 && p3.bidCurRound.bidNum >= 0 && p4.bidCurRound.bidNum >= 0)
                 return true;
         }
-        else if (Game.gameType == GamesDatabase.GameType.BATTI || Game.gameType == GamesDatabase.GameType.ORMIZAANI)
+        else if (Game.gameType == GamesDatabase.GameType.TARNEEB || Game.gameType == GamesDatabase.GameType.TWENTY_NINE)
         {
             int passCount = 0, bidCount = 0;
             if (p1.bidCurRound.bidNum == 0)
@@ -520,7 +519,7 @@ public class Round
                 bidCount++;
             }
 
-            // BATTI and ORMIZAANI end bidding when exactly one player bid and the other three
+            // TARNEEB and TWENTY_NINE end bidding when exactly one player bid and the other three
             // passed.
             if (passCount == 3 && bidCount == 1)
             {

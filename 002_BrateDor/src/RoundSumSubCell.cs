@@ -82,7 +82,7 @@ public class RoundSumSubCell : MonoBehaviour
 			// Columns before the total column are hidden, keeping their containers so the total
 			// stays in its own column; columns after it are removed entirely. If the total column
 			// is not configured, IndexOf gives -1 and every column is deactivated.
-			int totalIndx = Game.novaSystem.rndOvrPlClms.IndexOf (NovaEnums.RoundOverCell.TotalRndPoints);
+			int totalIndx = Game.novaSystem.rndOvrPlClms.IndexOf (NovaEnums.RoundOverCell.POINTS_TOTAL);
 			for (int j = 0; j <= 2; j++) 
 			{
 				if (j < totalIndx) {
@@ -99,7 +99,7 @@ public class RoundSumSubCell : MonoBehaviour
 		for (int i = 0; i < Game.curGame.teams.Count; i++) 
 		{
 			Team team = Game.curGame.playerAtAbsoluteUIPosition (i).team;
-			int totalIndx = Game.novaSystem.rndOvrTmClms.IndexOf (NovaEnums.RoundOverCell.TotalRndPoints);
+			int totalIndx = Game.novaSystem.rndOvrTmClms.IndexOf (NovaEnums.RoundOverCell.POINTS_TOTAL);
 			for (int j = 0; j <= 3; j++) 
 			{
 				// A single-player team has no shared team score, so all of its team cells are
@@ -136,28 +136,28 @@ public class RoundSumSubCell : MonoBehaviour
 		case NovaEnums.RoundOverCell.PlayerBid:
 			playerSumCellDataCell.text = playerStats.roundSumBidTxt;
 			break;
-		case NovaEnums.RoundOverCell.PlayerBidVsWon:
+		case NovaEnums.RoundOverCell.BID_HANDS:
 			playerSumCellDataCell.text = playerStats.handsNum + " / " + playerStats.roundSumBidTxt;
 			break;
-		case NovaEnums.RoundOverCell.PlayerPointsVsBid:
+		case NovaEnums.RoundOverCell.BID_POINTS:
 			playerSumCellDataCell.text = playerStats.basicPoints + " / " + playerStats.roundSumBidTxt;
 			break;
-		case NovaEnums.RoundOverCell.PlayerIndWon:
+		case NovaEnums.RoundOverCell.HANDS:
 			playerSumCellDataCell.text = playerStats.handsNum.ToString ();
 			break;
 		case NovaEnums.RoundOverCell.Bags:
 			playerSumCellDataCell.text = "BAGS TBD";
 			break;
-		case NovaEnums.RoundOverCell.NAPlayer:
+		case NovaEnums.RoundOverCell.BAGS_BAGSPENALTY:
 			playerSumCellDataCell.text = "NA Player";
 			break;
-		case NovaEnums.RoundOverCell.TotalScrapPoints:
+		case NovaEnums.RoundOverCell.POINTS_SCRAP:
 			playerSumCellDataCell.text = RndStatsUtils.PlayerScrapPointsString(round, player);
 			break;
 		case NovaEnums.RoundOverCell.TotalBasicPoints:
 			playerSumCellDataCell.text = RndStatsUtils.PlayerBasicPointsString(round, player);
 			break;
-		case NovaEnums.RoundOverCell.TotalRndPoints:
+		case NovaEnums.RoundOverCell.POINTS_TOTAL:
 			// The branch picks the per-player total when the game is a team setup and the team
 			// total otherwise; keep the condition as it stands when editing.
 			if (Game.IsTeamSetup ()) {
@@ -166,13 +166,13 @@ public class RoundSumSubCell : MonoBehaviour
 				playerSumCellDataCell.text = RndStatsUtils.TeamTotalPointsString (round, player.team);
 			}
 			break;
-		case NovaEnums.RoundOverCell.TotalAllBonusPoints:
+		case NovaEnums.RoundOverCell.BONUS:
 			playerSumCellDataCell.text = RndStatsUtils.PlayerBonusPointsString(round, player);
 			break;
 		case NovaEnums.RoundOverCell.TotalAllPenaltyPoints:
 			playerSumCellDataCell.text = RndStatsUtils.PlayerPenaltyPointsString(round, player);
 			break;
-		case NovaEnums.RoundOverCell.TotalAllBonusVsPenaltyPoints:
+		case NovaEnums.RoundOverCell.BONUS_PENALTY:
 			playerSumCellDataCell.text = RndStatsUtils.TeamBonusPointsString(round, player.team) + " / " + RndStatsUtils.TeamPenaltyPointsString(round, player.team);
 			break;
 		}
@@ -194,37 +194,37 @@ public class RoundSumSubCell : MonoBehaviour
 		case NovaEnums.RoundOverCell.PlayerBid:
 			teamSumCellDataCell.text = RndStatsUtils.RoundSumTeamBidTxt(round, team);
 			break;
-		case NovaEnums.RoundOverCell.PlayerBidVsWon:
+		case NovaEnums.RoundOverCell.BID_HANDS:
 			teamSumCellDataCell.text = RndStatsUtils.TeamHands (round, team) + " / " + RndStatsUtils.RoundSumTeamBidTxt (round, team);
 			break;
-		case NovaEnums.RoundOverCell.PlayerPointsVsBid:
+		case NovaEnums.RoundOverCell.BID_POINTS:
 			teamSumCellDataCell.text = RndStatsUtils.TeamBasicPointsString(round, team) + " / " + RndStatsUtils.RoundSumTeamBidTxt (round, team);
 			break;
-		case NovaEnums.RoundOverCell.PlayerIndWon:
+		case NovaEnums.RoundOverCell.HANDS:
 			teamSumCellDataCell.text = RndStatsUtils.TeamHands(round, team).ToString ();
 			break;
 		case NovaEnums.RoundOverCell.Bags:
 			teamSumCellDataCell.text = "BAGS TBD";
 			break;
-		case NovaEnums.RoundOverCell.NAPlayer:
+		case NovaEnums.RoundOverCell.BAGS_BAGSPENALTY:
 			teamSumCellDataCell.text = RndStatsUtils.TeamBagsString(round, team) + " / " + RndStatsUtils.TeamBagsPenaltyPointsString (round, team);
 			break;
-		case NovaEnums.RoundOverCell.TotalScrapPoints:
+		case NovaEnums.RoundOverCell.POINTS_SCRAP:
 			teamSumCellDataCell.text = RndStatsUtils.TeamScrapPointsString(round, team);
 			break;
 		case NovaEnums.RoundOverCell.TotalBasicPoints:
 			teamSumCellDataCell.text = RndStatsUtils.TeamBasicPointsString(round, team);
 			break;
-		case NovaEnums.RoundOverCell.TotalRndPoints:
+		case NovaEnums.RoundOverCell.POINTS_TOTAL:
 			teamSumCellDataCell.text = RndStatsUtils.TeamTotalPointsString(round, team);
 			break;
-		case NovaEnums.RoundOverCell.TotalAllBonusPoints:
+		case NovaEnums.RoundOverCell.BONUS:
 			teamSumCellDataCell.text = RndStatsUtils.TeamBonusPointsString(round, team);
 			break;
 		case NovaEnums.RoundOverCell.TotalAllPenaltyPoints:
 			teamSumCellDataCell.text = RndStatsUtils.TeamPenaltyPointsString(round, team);
 			break;
-		case NovaEnums.RoundOverCell.TotalAllBonusVsPenaltyPoints:
+		case NovaEnums.RoundOverCell.BONUS_PENALTY:
 			teamSumCellDataCell.text = RndStatsUtils.TeamBonusPointsString(round, team) + " / " + RndStatsUtils.TeamPenaltyPointsString(round, team);
 			break;
 		default:

@@ -26,7 +26,7 @@ public class SelectGameMain : LCAlertBase
 
         // The debug single-game setup skips the picker and starts the first primary game at once,
         // except in offline one-device mode.
-        if (LCDebugSetup.isSingleMultiplayerGame && Game.gameMode != Game.GameMode.OfflineOneDevice)
+        if (LCDebugSetup.isSingleMultiplayerGame && Game.gameMode != Game.GameMode.LOCAL)
         {
             LCardsSetup.gameTypePlay = NovaGame.PrimaryGames[0];
             Game.SetupNovaSystem();	

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CardUtility;
 using System;
 
 
@@ -28,7 +27,7 @@ public class Team
         }
 
         int plrIndex = offSetIndex % players.Count;
-        if(Game.novaSystem.playDirection == NovaEnums.PlayDirn.ClockWise)
+        if(Game.novaSystem.playDirection == NovaEnums.PlayDirn.WITH_CLOCK)
         {
             // Clockwise play swaps seats 1 and 3 so positions match the other turn direction.
             if(plrIndex == 1)
@@ -135,8 +134,8 @@ public class Team
             wonPointCards = new List<Card>();
         }
 
-        // Only ApplicationEnd drops the player list; other clears keep members across rounds.
-        if (clearType == GameScreenClearType.ApplicationEnd)
+        // Only Full drops the player list; other clears keep members across rounds.
+        if (clearType == GameScreenClearType.Full)
         {
             if (players != null)
             {

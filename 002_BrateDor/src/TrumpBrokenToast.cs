@@ -1,15 +1,6 @@
-using LCUI = LCUnity.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using LCUnity;
-using LCPlayer;
-using LCLeaderboardAchievement;
-using LCGame;
-using LCScreenHelper;
-using LCMultiplayer;
-using LCPrefs.MainPrefs;
-using LCAds;
 
 public class TrumpBrokenToast : LCAlertBase {
 	

@@ -1,5 +1,4 @@
 using System;
-using EvtarioSdkServices;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using ChartboostSDK;

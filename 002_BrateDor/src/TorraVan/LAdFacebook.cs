@@ -1,4 +1,3 @@
-using EvtarioSdkServices;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using AudienceNetwork;

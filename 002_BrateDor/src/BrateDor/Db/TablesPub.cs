@@ -755,7 +755,7 @@ namespace BrateDor.Db
                 // Players can be null, if for example when the table is just created
                 if (Game.curGame.players != null && Game.curGame.players.Count > 0)
                 {
-                    Game.Player player = Game.curGame.players[0];
+                    Player player = Game.curGame.players[0];
                     if (player.FullyJoined())
                     {
                         player1.nf = player.name;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Firebase.Database;
-using Firebase.Unity.Editor;
 using Firebase.Auth;
 
 using BrateDor.Db;

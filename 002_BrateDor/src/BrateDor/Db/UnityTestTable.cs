@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Firebase.Database;
-using Firebase.Unity.Editor;
 using Firebase.Auth;
 
 namespace BrateDor.Db {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Firebase.Database;
-using Firebase.Unity.Editor;
 using Firebase.Auth;
 using BrateDor;
 

@@ -312,7 +312,7 @@ namespace BrateDor.Multiplayer
                                     {
                                         var pvtJson = new JSONObject(pvtTableJsonSt, -2, false, false);
 
-                                        TablesPvt.curTablePvtData.LoadExistingTableData(pvtJson);
+                                        TablesPvt.curTablePvtData.LoadExistingTableData(pvtJson, false);
 
                                         #region Apply digest
 
@@ -844,7 +844,7 @@ namespace BrateDor.Multiplayer
         #region Step1 : Actions : Pub Table Changes
         public static void MovePubRoomToAppropriateLocation()
         {
-            if(Game.gameMode==GameMode.OFFLINE_LOCAL 
+            if(Game.gameMode==Game.GameMode.LOCAL 
                 || TablesPub.curTablePubData == null)
             {
                 return;
@@ -935,7 +935,7 @@ namespace BrateDor.Multiplayer
                     plrRequest.baseData.sc = BrateDorUtils.kFireLocoUserSessionKey;
                     if (Game.curGame.remotePlayersCount() < 4)
                     {
-                        if (plrRequest.baseData.vs == TablesPub.RequestStatus.CREATE)
+                        if (plrRequest.baseData.vs == TablesPub.RequestStatus.CREATED)
                         {
                             plrRequest.baseData.vs = TablesPub.RequestStatus.CHALLENGE;
 
@@ -1671,7 +1671,7 @@ namespace BrateDor.Multiplayer
             LCFireService.queuedMsgs.Clear();
             LCFireService.processedMsgs.Clear();
 
-            if (Game.gameMode != GameMode.OFFLINE_LOCAL)
+            if (Game.gameMode != Game.GameMode.LOCAL)
             {
                 SendOwlLeft(BrateDorUtils.fireUserID, leaveMethod);
             }
