@@ -225,7 +225,7 @@ public static class LCAIMove
             }
         }
 
-        return oppsHaveTrump;
+        return !oppsHaveTrump;
     }
     static void CardUsageBuildUp(Player pl)
     {

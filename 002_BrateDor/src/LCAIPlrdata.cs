@@ -25,13 +25,12 @@ public class LCAIPlrData
                 // Following a suit clears a "might not have" guess for that suit.
                 d.suitsMightNotHave.Remove(c.suit); //If suit was in might not have and they followed, then they have it.
             }
-            // A card off the led suit means the player is void in the suit led by others is
-            // inferred by the suit they played, as the code records c.suit, not ledCard.suit.
+            // A card off the led suit means the player is void in the suit led.
             if (c != ledCard && c.suit != ledCard.suit)
             {
-                if (!d.suitsDefinitelyNotHave.Contains(c.suit))
+                if (!d.suitsDefinitelyNotHave.Contains(ledCard.suit))
                 {
-                    d.suitsDefinitelyNotHave.Add(c.suit);
+                    d.suitsDefinitelyNotHave.Add(ledCard.suit);
                 }
                 //Trump Play in 3rd or 4th has certain implications.
                 if (playCounter >= 2)
