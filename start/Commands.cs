@@ -15,8 +15,8 @@ public static class Commands
     public static bool QuitRequested;
 
     /// <summary>Runs one command line: "Component[.n].method [argument]", "press name|label",
-    /// "drag card x y", "wait seconds", "screen" or "quit". Handler calls, presses and drags are
-    /// followed by one frame.</summary>
+    /// "drag card x y", "set name value", "wait seconds", "screen" or "quit". Handler calls, presses,
+    /// drags and sets are followed by one frame.</summary>
     public static string Run(string line)
     {
         line = line.Trim();
@@ -36,9 +36,10 @@ public static class Commands
                 StandInEngine.RunFrame();
                 return "";
         }
-        string output = cmd == "press" ? Press(arg) : cmd == "drag" ? Drag(arg) : cmd.Contains('.') ? Call(cmd, arg) : null;
-        if (output == null) return "unknown command: " + line + " (use Component.method [argument], press, drag, wait, screen, quit)";
-        StandInEngine.RunFrame();
+        int frame = Time.frameCount;
+        string output = cmd == "press" ? Press(arg) : cmd == "drag" ? Drag(arg) : cmd == "set" ? Set(arg) : cmd.Contains('.') ? Call(cmd, arg) : null;
+        if (output == null) return "unknown command: " + line + " (use Component.method [argument], press, drag, set, wait, screen, quit)";
+        if (Time.frameCount == frame) StandInEngine.RunFrame();
         return output;
     }
 
@@ -111,6 +112,23 @@ public static class Commands
         return "";
     }
 
+    /// <summary>set name value: types the rest of the line into an active InputField, turns an active
+    /// Switch on or off, or moves an active Slider to a value, found by object name (the top-most
+    /// match wins), as a user's touch would.</summary>
+    static string Set(string arg)
+    {
+        var a = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length != 2) return "set takes a name and a value";
+        var input = Candidates(typeof(InputField)).Cast<InputField>().FirstOrDefault(i => i.name == a[0]);
+        if (input != null) { input.text = a[1]; return ""; }
+        var sw = Candidates(typeof(Switch)).Cast<Switch>().FirstOrDefault(s => s.name == a[0]);
+        if (sw != null && (a[1] == "on" || a[1] == "off")) { sw.isOn = a[1] == "on"; return ""; }
+        var slider = Candidates(typeof(Slider)).Cast<Slider>().FirstOrDefault(s => s.name == a[0]);
+        if (slider == null || !float.TryParse(a[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float v)) return "no active switch (on/off) or slider (number) " + a[0];
+        slider.value = v;
+        return "";
+    }
+
     /// <summary>drag card x y: the card by its code (as the screen prints it, e.g. QH) or object
     /// name, the local player's first; x, y in screen pixels (1200x800, origin bottom left).</summary>
     static string Drag(string arg)
@@ -131,15 +149,21 @@ public static class Commands
         return "";
     }
 
-    /// <summary>A handler's exception is printed as Unity's console would, and the run goes on.</summary>
+    /// <summary>A handler's exception is printed as Unity's console would, and the run goes on. The
+    /// handler runs at the start of the next frame, as a tap does inside the player loop, so its
+    /// tasks' continuations come back on the main thread.</summary>
     static void Guard(Action a)
     {
-        try { a(); }
-        catch (Exception e)
+        StandInEngine.NextFrame(() =>
         {
-            if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            StandInEngine.Exceptions.Add(e);
-            Debug.LogException(e);
-        }
+            try { a(); }
+            catch (Exception e)
+            {
+                if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+                StandInEngine.Exceptions.Add(e);
+                Debug.LogException(e);
+            }
+        });
+        StandInEngine.RunFrame();
     }
 }

@@ -26,6 +26,7 @@ public static class SceneTable
         Prefab<LCMusic>("LCMusic/LCGameMusic", m => m.gameObject.AddComponent<AudioSource>());
         Prefab<LCAudioEffects>("LCAudioEffects/LCAudioEffectsPrefab", a => a.gameObject.AddComponent<AudioSource>());
         Prefab<AlertRules>("LCGAlerts/AlertRulesPrefab");
+        Prefab<AlertWelcome>("LCGAlerts/AlertWelcomePrefab");
         Prefab<AlertSettings>("LCGAlerts/Settings/AlertSettingsPrefab", s => { s.soundSwitch = Add<Switch>(s, "soundSwitch"); s.vibrateSwitch = Add<Switch>(s, "vibrateSwitch"); });
         Prefab<AdminTester>("LCGAlerts/AdminTesterPrefab", a => a.autoplaySwitch = Add<Switch>(a, "autoplaySwitch"));
         Prefab<FeatureTester>("LCGAlerts/FeatureTesterPrefab");
@@ -86,7 +87,7 @@ public static class SceneTable
             cell.rSumSubCellProto2 = Boxes(Add<RoundSumSubCell>(cell, "rSumSubCellProto2"), 2, "Data");
             cell.rSumSubCellProto3 = Boxes(Add<RoundSumSubCell>(cell, "rSumSubCellProto3"), 2, "Data");
             cell.rSumSubCellProto4 = Boxes(Add<RoundSumSubCell>(cell, "rSumSubCellProto4"), 2, "Data");
-            r.nextRoundGameText = LabelButton(r, "btnNext", "Next Round").GetComponentInChildren<Text>();
+            r.nextRoundGameText = LabelButton(r, "btnNext", "Next Round").GetComponentInChildren<Text>(true);
         });
         Prefab<AlertMultiPlayer>("LCGAlerts/AlertMultiPlayer/AlertMultiPlayerPrefab", m =>
         {

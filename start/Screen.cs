@@ -81,6 +81,7 @@ public static class Screen
         if (slider != null) parts.Add("value " + slider.value);
         var input = g.GetComponent<InputField>();
         if (input != null) parts.Add("input \"" + input.text + "\"");
+        if (g.GetComponent<Button>() != null) parts.Add("[" + g.name + "]"); // a button inside a cell, e.g. a seat's kickBtn
         return parts;
     }
 

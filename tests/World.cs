@@ -30,6 +30,7 @@ static class World
         StandInEngine.Reset();
         Game.novaSystem = null;
         Game.curGame = null;
+        LCardsSetup.gameTypePlay = GamesDatabase.GameType.NONE;
         DeviceDataModel.curDeviceData = DeviceDataModel.LocalTempData = null;
         DeviceDataModel.ReloadAllDevicesDataFromStorage();
         LThemeBuilder.tempBaseTheme = LThemeBuilder.tempDeckBack = LThemeBuilder.tempDeckFront = -1;

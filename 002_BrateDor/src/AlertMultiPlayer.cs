@@ -74,6 +74,7 @@ public class AlertMultiPlayer : LCAlertBase
     bool isFetchingInProg = false;
     bool isFetchingNew = false;
     bool isFetchingFull = false;
+    Query queryNew, queryInProg;
 
     public AlertMultiPlayer()
     {
@@ -728,7 +729,7 @@ public class AlertMultiPlayer : LCAlertBase
                 return;
             }
             isFetchingInProg = true;
-            Query queryLast5 = FetchQuery(gameID, fetchType);
+            Query queryLast5 = queryInProg = FetchQuery(gameID, fetchType);
             queryLast5.ChildAdded += FireEvInProgTableAddedChanged;
             queryLast5.ChildChanged += FireEvInProgTableAddedChanged;
             queryLast5.ChildRemoved += FireEvInProgTableDeleted;
@@ -749,7 +750,7 @@ public class AlertMultiPlayer : LCAlertBase
                 return;
             }
             isFetchingNew = true;
-            Query queryLast5 = FetchQuery(gameID, fetchType);
+            Query queryLast5 = queryNew = FetchQuery(gameID, fetchType);
             queryLast5.ChildAdded += FireEvNewTableAddedChanged;
             queryLast5.ChildChanged += FireEvNewTableAddedChanged;
             queryLast5.ChildRemoved += FireEvNewTableDeleted;
@@ -760,9 +761,12 @@ public class AlertMultiPlayer : LCAlertBase
     void StopFetchingTables(GamesDatabase.GameType gameID, BrateDorPubLocation fetchType)
     {
         LCLog.Debug("StopFetchingTables: " + fetchType);
-        // Handlers are removed from a fresh reference to the path, not from the filtered query the
-        // handlers were added to in StartFetchTables.
-        DatabaseReference fireRefPubNumWatchUnder = FetchPath(gameID, fetchType);
+        // Handlers are removed from the filtered query they were added to in StartFetchTables.
+        Query fireRefPubNumWatchUnder = fetchType == BrateDorPubLocation.NEW ? queryNew : queryInProg;
+        if (fireRefPubNumWatchUnder == null)
+        {
+            return;
+        }
         if (fetchType == BrateDorPubLocation.NEW)
         {
             fireRefPubNumWatchUnder.ChildAdded -= FireEvNewTableAddedChanged;

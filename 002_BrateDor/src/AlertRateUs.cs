@@ -28,10 +28,10 @@ public class AlertRateUs : LCAlertBase
 	private static string _rateNextDateKey = "RateNextDateKey";
 
 	/// <summary>
-	/// Shows the pop-up only once the stored next-rate date has passed and there is a network
-	/// connection.
+	/// Shows the pop-up only once the stored next-rate date has passed (or when asked for) and
+	/// there is a network connection.
 	/// </summary>
-	public static void ShowIfQualified(MonoBehaviour sentBy)
+	public static void ShowIfQualified(MonoBehaviour sentBy, bool asked = false)
 	{
 		if (curInstance != null)
 		{
@@ -42,7 +42,7 @@ public class AlertRateUs : LCAlertBase
 			DateTime nxtRateD = NextRateDate();
 			// Now minus the due date: negative means the date is still ahead, so nothing is shown.
 			TimeSpan needToWait = DateTime.UtcNow.Subtract(nxtRateD);
-			if (needToWait.TotalMilliseconds < 0)
+			if (needToWait.TotalMilliseconds < 0 && !asked)
 			{
 				LCLog.Debug("Pending : " + needToWait.TotalMinutes + " minutes");
 			}

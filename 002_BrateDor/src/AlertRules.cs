@@ -93,6 +93,8 @@ public class AlertRules : LCAlertBase
 		// The game type is read once, and exactly one branch below adds the sections. A type not
 		// listed gets only the source line.
 		GamesDatabase.GameType gameType = Game.gameType;
+		// Before any game is picked (the landing page), the rules are those of the app's own game.
+		if (gameType == GamesDatabase.GameType.NONE) { gameType = LCardsSetup.gameTypeBundle; }
 
 		// Each section clones titleProto, then detailProto, as children of the scroll content, so
 		// list order follows the order of these calls.

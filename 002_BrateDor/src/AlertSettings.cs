@@ -26,10 +26,11 @@ public class AlertSettings : LCAlertBase
 		soundSwitch.isOn = LCStorage.soundState () == LCStorage.SwitchStateEnum.ON;
 		vibrateSwitch.isOn = LCStorage.vibrateState == LCStorage.SwitchStateEnum.ON;
 
-		// Speed range is 0.1 to 1, and the stored speed is clamped to it by the slider.
+		// Speed range is 0.1 to 1; the speed saved by Apply shows again here.
 		speedSlider.minValue = 0.1f;
 		speedSlider.maxValue = 1f;
 		speedSlider.value = LCStorage.gameSpeed ();
+		btnApply.onClick.AddListener (applyChanges);
 
 		LCPlayerStats.TapSettings ();
 
@@ -73,6 +74,7 @@ public class AlertSettings : LCAlertBase
 		// Saved here and again in DismissMe; both writes store the same switch states.
 		SaveSoundPrefs();
 		SaveVibratePrefs ();
+		LCStorage.setGameSpeed (speedSlider.value);
 
 		DismissMe ();
 	}
@@ -80,6 +82,7 @@ public class AlertSettings : LCAlertBase
 	void SaveSoundPrefs(){
 		LCStorage.SwitchStateEnum soundState = (soundSwitch.isOn) ? LCStorage.SwitchStateEnum.ON : LCStorage.SwitchStateEnum.OFF;
 		LCStorage.setSoundState(soundState);
+		LCMusic.AutomaticLoad();
 	}
 
 	void SaveVibratePrefs(){

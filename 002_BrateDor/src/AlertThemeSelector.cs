@@ -106,6 +106,14 @@ public class AlertThemeSelector : LCAlertBase
 		AlertToast.Show(curInstance, "Thank you! " + product.customTitle + " is yours", curInstance.transform);
 	}
 
+	public static void PurchaseFailed(LCInAppError error)
+	{
+		if (curInstance != null)
+		{
+			LCInAppError.ShowErrorMsgIfAny(curInstance, error);
+		}
+	}
+
 	public static void RefreshAllPrices()
 	{
 		if (curInstance == null)

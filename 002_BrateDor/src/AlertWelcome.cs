@@ -55,8 +55,13 @@ public class AlertWelcome : LCAlertBase
     {
         LCLog.Debug("ShowWelcome()");
 
-		// Always returns false and never instantiates the screen.
-		return false;
+		// Shown only while the key says the welcome was never shown.
+		if (curInstance != null || HaveShownWelcome()) {
+			return false;
+		}
+		_sender = sender;
+		curInstance = Instantiate(Resources.Load("LCGAlerts/AlertWelcomePrefab") as GameObject, parentTransform, false);
+		return true;
     }
 
     public static bool HaveShownWelcome()

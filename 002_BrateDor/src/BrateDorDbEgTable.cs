@@ -36,14 +36,17 @@ public class BrateDorDbEgTable : MonoBehaviour
         BrateDor.Db.TablesPvt.FeedPost newPost = new BrateDor.Db.TablesPvt.FeedPost();
         newPost.baseData.fi = FeedEntryType.MoveMade;
         newPost.baseData.ad = "Move Detail";
+        LCFireGame.SendInGameAction(null, newPost, true);
     }
 
     public void actSendChat()
     {
+        LCFireGame.SendInGameAction(null, BrateDor.Db.TablesPvt.FeedPost.NewInsatnce(FeedEntryType.Jabs, "Chat Detail"), false);
     }
 
     public void actSendCards()
     {
+        LCFireGame.SendInGameAction(null, BrateDor.Db.TablesPvt.FeedPost.NewInsatnce(FeedEntryType.RoundNew, "Cards Detail"), true);
     }
 
     public void actKickUser(int position)

@@ -188,13 +188,16 @@ public class LCFireService : MonoBehaviour
         string prefix = "ProcessMsg(): ";
         try
         {
+            // Set before the async call is issued, so a task that finishes at once is not
+            // overwritten by it.
+            msg.status = LCFireMsgQueueStatus.STARTED;
             if (msg.pushData == null)
             {
                 LogFireService(LogPrefix(prefix, queue, msg) + " : ClearData Start");
                 // A null pushData means delete the value at childPath instead of updating it.
                 DatabaseReference reference = !string.IsNullOrEmpty(msg.childPath) ? FirebaseDatabase.DefaultInstance.GetReference(msg.childPath) : FirebaseDatabase.DefaultInstance.RootReference;
                 // Paths shorter than 6 characters, including empty ones that would point to the
-                // root, are never deleted. Such a message is still set to STARTED below and has no
+                // root, are never deleted. Such a message is still set to STARTED above and has no
                 // continuation, so it can only end through the 30 second timeout.
                 if (!string.IsNullOrEmpty(msg.childPath) && msg.childPath.Length >= 6)
                 {
@@ -275,9 +278,6 @@ public class LCFireService : MonoBehaviour
                     }
                 });
             }
-            // This runs after the async call is issued. If the task finishes before this line and
-            // sets SUCCESS or FAILED, this overwrite sets STARTED again.
-            msg.status = LCFireMsgQueueStatus.STARTED;
         }
         catch (Exception e)
         {
@@ -629,7 +629,7 @@ public static class LCMultiMsging
         Game.curGame.chatMsgs.Add(new ChatMsg(plr.name,msg));
         if (AlertMultiPlayer.curInstance != null && AlertMultiPlayer.curInstance.gameObject.activeSelf)
         {
-            AlertToast.ShowSpecial(plr.name + " > " + msg, plr.uiPosition);
+            AlertToast.ShowSpecial(plr.name + " > " + msg, plr.uiPosition + 1);
         }
 
         GamePage.PlrUIInfoObj(Game.curGame.players[senderIndex]).ShowMsgDef(msg);

@@ -193,7 +193,7 @@ public class GamePage : MonoBehaviour
     		    		foreach(Player pl in Game.curGame.players)
     		    		{
     		    			//only wait for those mlp players which havent joined yet
-    		    			if (pl.isHuman() && pl != Game.curGame.localPlayer && pl.mlpInfo == null)
+    		    			if (pl.isHuman() && pl != Game.curGame.localPlayer && !pl.mlpInfo)
     		    			{
     		    				// Counts seconds each remote human has not yet delivered mlpInfo;
     		    				// after 15 seconds they are kicked. Only players that have never
@@ -570,6 +570,13 @@ public class GamePage : MonoBehaviour
 						}
 		    	    break;	
 		    	case Game.State.LocalSelectTrump:
+								// Auto-play picks the local trump as the computer picks its own.
+								if (LCDebugSetup.autoPlayGame)
+								{
+									Round.curRound.trump = LCAITrump.ProposedAITrump(Round.curRound.trumpPlayer);
+									nextState = Game.State.TrumpSelectedAnim;
+									return;
+								}
 								if (curState != prevState)
 								{
 									HideQuickSetupMode();
@@ -1126,6 +1133,12 @@ public class GamePage : MonoBehaviour
 		    			}
 				    break;	
 				case Game.State.MakeLocalBid:
+							// Auto-play hands the local bid to the computer bid logic, as it does the local move.
+							if (LCDebugSetup.autoPlayGame)
+							{
+								nextState = Game.State.MakeAIBid;
+								return;
+							}
 							if (curState != prevState)
 							{
 		    			    	AlertBid.Show(this);

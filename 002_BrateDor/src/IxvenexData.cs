@@ -254,8 +254,8 @@ public static class IxvenexData
 		long expiry = (long)sinceEpoch.TotalSeconds + 3600 * AppPrefModel.curPrefs.durfree;
 		if (itemType == InAppCons.PID_ADS_FREE ()) {
 			if (isTempOwnershipReward) {
-				// The temporary ad-free flag is stored locally and is never uploaded.
-				DeviceDataModel.LocalTempData.UG.af = 1;
+				// The temporary ad-free expiry is stored locally and is never uploaded.
+				DeviceDataModel.LocalTempData.UG.af = expiry;
 				DeviceDataModel.SaveLocalTempData ();
 			} else if (!haveItem (itemType)) {
 				DeviceDataModel.curDeviceData.UG.af = 1;

@@ -212,6 +212,7 @@ public class LCInApp : IStoreListener
         }
         else {
             LCAnalytics.Event("ThemeSelector", "ProcessPurchaseUnknown", eventParamsArg);
+            return PurchaseProcessingResult.Complete;
         }
         
         if (args.purchasedProduct.hasReceipt) {
@@ -235,5 +236,6 @@ public class LCInApp : IStoreListener
         
         LCAnalytics.Event("ThemeSelector", "ProcessPurchaseFailed", eventParams);
         LCMicroAnalytics.CustomEvent(LCMicroAnalytics.EventEnum.PurchaseFailed, eventParams);
+        AlertThemeSelector.PurchaseFailed(new LCInAppError(1041, "Unable to complete purchase: " + failureReason));
     }
 }

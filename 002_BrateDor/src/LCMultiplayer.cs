@@ -79,10 +79,13 @@ public static class LCMultiplayer  {
 
 
 	/// <summary>
-	/// Checks the same first filled seat that DecideHost picks. Outside FirePlay this always
-	/// returns false, even for the local player.
+	/// Checks the same first filled seat that DecideHost picks. With no game, or outside FirePlay,
+	/// this always returns false, even for the local player.
 	/// </summary>
 	public static bool AmIHost() {
+		if (Game.curGame == null) {
+			return false;
+		}
 		foreach (Player player in Game.curGame.players) {
 			if (player.playID != null) {
 				

@@ -9,7 +9,7 @@ public class LCMusic : MonoBehaviour {
 
     public static void AutomaticLoad()
     {
-        if (curInstance != null){
+        if (curInstance != null || LCStorage.soundState() == LCStorage.SwitchStateEnum.OFF){
             return;
         }
         UnityEngine.GameObject prefab = Resources.Load("LCMusic/LCGameMusic") as GameObject;
@@ -24,5 +24,14 @@ public class LCMusic : MonoBehaviour {
     void Awake()
     {
         GameObject.DontDestroyOnLoad(gameObject);
+    }
+
+    void Update()
+    {
+        // Sound turned off takes the music away; AutomaticLoad brings it back once sound is on.
+        if (LCStorage.soundState() == LCStorage.SwitchStateEnum.OFF){
+            Destroy(gameObject);
+            curInstance = null;
+        }
     }
 }

@@ -16,6 +16,10 @@ public class LCRewardVideos : MonoBehaviour
 	LCAdType rewardSource;
 	CBLocation cbLocation = CBLocation.IAPStore;
 	static string eventCategory = "RewAds";
+	// One handler per ad event: each show replaces it, so a reward goes only to that show's cell.
+	static EventHandler<Reward> admobReward;
+	static EventHandler<EventArgs> admobClosed;
+	static Action<CBLocation, int> chartboostReward;
 	
 	#region Unity Methods
 	void Start()
@@ -79,6 +83,9 @@ public class LCRewardVideos : MonoBehaviour
 			}else if(rewardSource == LCAdType.UNITY)
 			{
 				PreLoadUnityRewardedAd(sender);
+			}else if(rewardSource == LCAdType.ADMOB)
+			{
+				StartCoroutine(PreLoadAdMobRewardedAd(sender));
 			}
 		}else{
 			PreLoadChartboostRewardedVideo();
@@ -105,9 +112,6 @@ public class LCRewardVideos : MonoBehaviour
 		InitializeAndShowUnityAds(sender,null);
 	}
 
-	/// <summary>
-	/// Not called anywhere here.
-	/// </summary>
 	IEnumerator PreLoadAdMobRewardedAd(MonoBehaviour sender)
 	{
 		string adID = NovaAds.admobRewardedAdID;
@@ -186,17 +190,19 @@ public class LCRewardVideos : MonoBehaviour
     private void ShowAdMobRewardedVideo(MonoBehaviour sender, ThemePreviewCell productCell)
     {
         AlertToast.Show(sender, "Starting ad ...", sender.transform);
-        // Handlers are added on every show and never removed, so repeated shows reward again for
-        // each earlier subscription.
-        RewardBasedVideoAd.Instance.OnAdRewarded += 
+        RewardBasedVideoAd.Instance.OnAdRewarded -= admobReward;
+        admobReward =
             (object sentBy, Reward reward) =>
             {
                 CloseAndRewardUser(sender, productCell, "admob");
             };
-        RewardBasedVideoAd.Instance.OnAdClosed += (object sentBy,EventArgs args) => {
+        RewardBasedVideoAd.Instance.OnAdRewarded += admobReward;
+        RewardBasedVideoAd.Instance.OnAdClosed -= admobClosed;
+        admobClosed = (object sentBy,EventArgs args) => {
 			LCLog.Debug("Admob: OnAdClosed");
 			PreCacheRewardedVideoInternal(sender);
 		};
+        RewardBasedVideoAd.Instance.OnAdClosed += admobClosed;
         RewardBasedVideoAd.Instance.Show();
         LCMicroAnalytics.CustomEvent(LCMicroAnalytics.EventEnum.OfferStartVideo, productCell.product.AnalyticsDic("admob"));
     }
@@ -204,13 +210,13 @@ public class LCRewardVideos : MonoBehaviour
     private void ShowChartboostRewardedVideo(MonoBehaviour sender, ThemePreviewCell productCell)
     {
         AlertToast.Show(sender, "Starting ad ." , sender.transform);
-        Chartboost.showRewardedVideo(CBLocation.IAPStore);
-        // Subscribed after the show call and never removed; each earlier subscription also fires
-        // on later completions.
-        Chartboost.didCompleteRewardedVideo += (location, reward) =>
+        Chartboost.didCompleteRewardedVideo -= chartboostReward;
+        chartboostReward = (location, reward) =>
         {
             CloseAndRewardUser(sender, productCell, "chartboost");
         };
+        Chartboost.didCompleteRewardedVideo += chartboostReward;
+        Chartboost.showRewardedVideo(CBLocation.IAPStore);
         LCMicroAnalytics.CustomEvent(LCMicroAnalytics.EventEnum.OfferStartVideo, productCell.product.AnalyticsDic("chartboost"));
     }
 
@@ -278,8 +284,7 @@ public class LCRewardVideos : MonoBehaviour
 			if (thPreviewCell == null)
 				return;
 
-			// IsReady() checks the default placement, while Show uses "rewardedVideo".
-			if (prod != null && UnityEngine.Advertisements.Advertisement.IsReady())
+			if (prod != null && UnityEngine.Advertisements.Advertisement.IsReady(adID))
 			{
 				LCAnalytics.Event(eventCategory, adAction, "Show", logParams);
 				ShowOptions options = new ShowOptions();

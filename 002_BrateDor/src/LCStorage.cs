@@ -77,18 +77,24 @@ public static class LCStorage {
 
     /// <summary>
     /// Returns 7 for quick setup and 15 for super setup. Otherwise it returns 5 when fastDebug is
-    /// set, and 0 in all other cases. The UI modes take priority over the debug flag.
+    /// set, and in all other cases the speed saved from the settings slider (0 until one is saved).
+    /// The UI modes take priority over the debug flag.
     /// </summary>
     public static float gameSpeed(){
-        if (Game.curGame.gameUIMode == CardsPlayMode.QUICK_SETUP){
+        if (Game.curGame != null && Game.curGame.gameUIMode == CardsPlayMode.QUICK_SETUP){
             return 7f;
-        }else if (Game.curGame.gameUIMode == CardsPlayMode.SUPER_SETUP){
+        }else if (Game.curGame != null && Game.curGame.gameUIMode == CardsPlayMode.SUPER_SETUP){
             return 15f;
         }else if (LCDebugSetup.fastDebug){
             return 5f;
         }else{
-            return 0f;
+            return PlayerPrefs.GetFloat("LCSpeedState", 0f);
         }
+    }
+
+    public static void setGameSpeed(float newSpeed){
+        PlayerPrefs.SetFloat ("LCSpeedState", newSpeed);
+        PlayerPrefs.Save ();
     }
     
     //-- Welcome message necessary to show to first time players

@@ -46,6 +46,7 @@ public class LandingPage : MonoBehaviour {
 	void Start () {
 		// Records the install date before the rate-us prompt checks whether the user qualifies.
 		LCStorage.InstallDate ();
+		LCMusic.AutomaticLoad ();
 		AlertRateUs.ShowIfQualified (this);
 		LCGoglMultiplayer.curInstance.ActivatePlayGames ();
 		ApplyTheme (this);
@@ -217,7 +218,7 @@ public class LandingPage : MonoBehaviour {
     if (!isAcceptingClicks)
       return;
     LCMicroAnalytics.CustomEvent(LCMicroAnalytics.EventEnum.RateUs);
-    AlertRateUs.ShowIfQualified(this);
+    AlertRateUs.ShowIfQualified(this, true);
   }
 
   /// <summary>

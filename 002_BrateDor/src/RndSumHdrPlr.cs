@@ -33,13 +33,11 @@ public class RndSumHdrPlr : MonoBehaviour
         Text txtClm = TxtColumn(clmIndex);
         if (txtClm == null) { return; }
 
-        // This branch only runs when the column is already inactive, so it never changes
-        // visibility.
         if (!txtClm.gameObject.activeSelf)
         {
             // Hiding works on the parent, not the text, so a shown column keeps its container
             // active.
-            txtClm.gameObject.SetActive(false);
+            txtClm.gameObject.SetActive(true);
         }
 
         NovaEnums.RoundOverCell style = Game.novaSystem.rndOvrPlClms[clmIndex];

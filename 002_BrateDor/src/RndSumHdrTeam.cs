@@ -41,7 +41,7 @@ public class RndSumHdrTeam : MonoBehaviour
 
         if (!txtClm.gameObject.activeSelf)
         {
-            txtClm.gameObject.SetActive(false);
+            txtClm.gameObject.SetActive(true);
         }
 
         NovaEnums.RoundOverCell style = Game.novaSystem.rndOvrTmClms[clmIndex];

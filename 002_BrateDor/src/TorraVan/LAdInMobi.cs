@@ -53,8 +53,10 @@ namespace TorraVan
 					interstitialAd.OnAdDisplayFailed += HandleAdDisplayFailed;
 					interstitialAd.OnAdWillDisplay += HandleAdWillDisplay;
 					interstitialAd.LoadAd ();
-				} else {
+				} else if (isInMobiConfigured) {
 					LCLog.Debug ("PreCacheInMobiForLevelEnd(): Already Loaded");
+				} else {
+					LAdInternal.PreCacheNextAdForLevelEnd();
 				}
 			} catch (Exception e) {
 				LCAnalytics.Exception (e,adSdkName,"Config");

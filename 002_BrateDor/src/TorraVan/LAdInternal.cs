@@ -84,6 +84,8 @@ namespace TorraVan
 				LCLog.Debug("PreCacheNextAdForLevelEnd: UNITY");
 				// Preloads only, since false means load without showing.
 				LAdUnity.InitializeAndShowUnityAds(false,LAdInternal.adID(LCAdType.UNITY));
+				// Unity loads no level-end ad and reports no failure, so the next slot is tried.
+				PreCacheNextAdForLevelEnd();
 			}
 			else if (curAd == LCAdType.Facebook)
 			{
@@ -94,6 +96,12 @@ namespace TorraVan
 			{
 				LCLog.Debug("PreCacheNextAdForLevelEnd: InMobi");
 				LAdInMobi.PreCacheInMobiForLevelEnd();
+			}
+			else if (curAd == LCAdType.AdColony)
+			{
+				LCLog.Debug("PreCacheNextAdForLevelEnd: AdColony");
+				// AdColony has no level-end ad here either, so the next slot is tried.
+				PreCacheNextAdForLevelEnd();
 			}
 			else
 			{

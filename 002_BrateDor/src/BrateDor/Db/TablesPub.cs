@@ -254,8 +254,7 @@ namespace BrateDor.Db
         {
             get
             {
-                // Passes the stored position as it is; setupRoomCreateDefaults stores 1, which
-                // becomes b2.
+                // Seats are 0-based: the creator's 0 becomes b1.
                 return curGameDbPlayerPath(TablesPvt.curPlayerPosition); 
             }
         }
@@ -565,14 +564,14 @@ namespace BrateDor.Db
 
             #region NEW
             /// <summary>
-            /// Takes the creator as seat b1, yet sets curPlayerPosition to 1.
+            /// Takes the creator as seat b1, position 0.
             /// </summary>
             public void setupRoomCreateDefaults(string key)
             {
                 tableID = key;
                 benches.player1.nf = LCPlayerAuth.plName();
 
-                TablesPvt.curPlayerPosition = 1;
+                TablesPvt.curPlayerPosition = 0;
             }
             
             public static Root CreateRoomListObjWithJsonObj(JSONObject roomObj, string key)
@@ -752,8 +751,8 @@ namespace BrateDor.Db
             {
                 Dictionary<string, object> rtnDic = new Dictionary<string, object>();
                 
-                // Players can be null, if for example when the table is just created
-                if (Game.curGame.players != null && Game.curGame.players.Count > 0)
+                // The game and its players can be null, if for example when the table is just created
+                if (Game.curGame != null && Game.curGame.players != null && Game.curGame.players.Count > 0)
                 {
                     Player player = Game.curGame.players[0];
                     if (player.FullyJoined())

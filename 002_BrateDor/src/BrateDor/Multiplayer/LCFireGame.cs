@@ -932,11 +932,11 @@ namespace BrateDor.Multiplayer
                 }
                 else if (LCMultiplayer.AmIHost())
                 {
-                    plrRequest.baseData.sc = BrateDorUtils.kFireLocoUserSessionKey;
                     if (Game.curGame.remotePlayersCount() < 4)
                     {
                         if (plrRequest.baseData.vs == TablesPub.RequestStatus.CREATED)
                         {
+                            plrRequest.baseData.sc = BrateDorUtils.kFireLocoUserSessionKey;
                             plrRequest.baseData.vs = TablesPub.RequestStatus.CHALLENGE;
 
                             LCAnalytics.Event(category, action, "Host SendChall");
@@ -1321,7 +1321,7 @@ namespace BrateDor.Multiplayer
 
         #region OwlLeave
         /*
-         * Should be invoked only after full verification, since PlayerLeaveMethod.BySelf will clear tables
+         * Should be invoked only after full verification, since the host's PlayerLeaveMethod.BySelf will clear tables
          */
         public static LCFireQueue SendOwlLeft(string owlIDLeft, PlayerLeaveMethod owlLeaveMethod)
         {
@@ -1374,7 +1374,7 @@ namespace BrateDor.Multiplayer
                     LCFireMsg accessStep = new LCFireMsg("RevokeAccess",TablesPvt.curGameDbPlayerPath(owlLeavedObj.playID), null);
                     bulkUpdatedOwLeft.msgs.Add(accessStep);
 
-                    if (owlLeaveMethod == PlayerLeaveMethod.BySelf)
+                    if (owlLeaveMethod == PlayerLeaveMethod.BySelf && LCMultiplayer.AmIHost())
                     {
                         /* This will make the real time listeners to cancel themselves off
                         * its important that i place it at the end since the executor might be able to do above operations when exit game is called
@@ -1754,7 +1754,7 @@ namespace BrateDor.Multiplayer
 
         #region Step10 SendReceiveAction
 
-        private static LCFireQueue SendInGameAction(string key, TablesPvt.FeedPost actMade, bool isReliable)
+        public static LCFireQueue SendInGameAction(string key, TablesPvt.FeedPost actMade, bool isReliable)
         {
             string addAction = "InGamAct";
 

@@ -261,8 +261,7 @@ namespace BrateDor.Multiplayer
 			BrateDor.Db.TablesPub.curTablePubData = null;
 
 			LCFireGame.UnregisterPlayerRequests(null);
-			// curGameTypeEnum is already NONE at this point, not the gameType argument.
-			LCFireGame.DeletePlayerAnyRequest(tableObj.tableID, BrateDor.Db.TablesPvt.curGameTypeEnum);
+			LCFireGame.DeletePlayerAnyRequest(tableObj.tableID, gameType);
 		}
 
 	}
