@@ -30,6 +30,10 @@ static class World
         StandInEngine.Reset();
         Game.novaSystem = null;
         Game.curGame = null;
+        Game.gameMode = Game.GameMode.LOCAL;
+        Game.gameIsInProgress = false;
+        LCFireService.queuedMsgs.Clear();
+        BrateDor.Db.TablesPvt.clearExistingTableData();
         LCardsSetup.gameTypePlay = GamesDatabase.GameType.NONE;
         DeviceDataModel.curDeviceData = DeviceDataModel.LocalTempData = null;
         DeviceDataModel.ReloadAllDevicesDataFromStorage();

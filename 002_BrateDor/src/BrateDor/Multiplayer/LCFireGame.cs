@@ -970,7 +970,8 @@ namespace BrateDor.Multiplayer
                     {
                         LCAnalytics.Event(category, action, "Host Ignore PlCnt");
 
-                        if (plrRequest.baseData.vs != TablesPub.RequestStatus.FULL)
+                        // The request that just took the last seat keeps its SUCCESS.
+                        if (plrRequest.baseData.vs != TablesPub.RequestStatus.FULL && plrRequest.baseData.vs != TablesPub.RequestStatus.SUCCESS)
                         {
                             plrRequest.baseData.vs = TablesPub.RequestStatus.FULL;
                             SendJoinStatusUpdate(plKey, plrRequest, false);
