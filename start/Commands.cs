@@ -149,21 +149,12 @@ public static class Commands
         return "";
     }
 
-    /// <summary>A handler's exception is printed as Unity's console would, and the run goes on. The
-    /// handler runs at the start of the next frame, as a tap does inside the player loop, so its
-    /// tasks' continuations come back on the main thread.</summary>
+    /// <summary>The handler runs at the start of the next frame, as a tap does inside the player
+    /// loop, so its tasks' continuations come back on the main thread; the engine prints its
+    /// exception as Unity's console would, and the run goes on.</summary>
     static void Guard(Action a)
     {
-        StandInEngine.NextFrame(() =>
-        {
-            try { a(); }
-            catch (Exception e)
-            {
-                if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-                StandInEngine.Exceptions.Add(e);
-                Debug.LogException(e);
-            }
-        });
+        StandInEngine.NextFrame(a);
         StandInEngine.RunFrame();
     }
 }

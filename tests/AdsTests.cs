@@ -72,6 +72,7 @@ public class AdsTests : IDisposable
         for (int i = 0; i < 60 && Round.curRound.tricks.Count < 4; i++) World.Run("wait 0.5");
         Assert.Equal("", Printed("Precache")); // trick 4 is on: nothing preloaded before it ends
         for (int i = 0; i < 120 && !Screen.Describe().Contains("pop-up AlertRoundOver"); i++) World.Run("wait 1");
+        World.Run("wait 0.1"); // the ad closes at the frame after it shows
 
         Assert.Equal(string.Join("\n",
             "FirebaseAnalytics: AdsIntnl_Precache_SDK1",

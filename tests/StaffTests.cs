@@ -4,7 +4,6 @@ using System.Linq;
 using BrateDor.Db;
 using BrateDor.Multiplayer;
 using Firebase.Database;
-using UnityEngine;
 using Xunit;
 
 /// <summary>The staff tools: the database test scene (BrateDorDbEg), the admin tester and the

@@ -15,6 +15,7 @@ static class World
 {
     public static void Launch()
     {
+        StandInEngine.RunFrame(); // answers still due to the last test's game (a store's prices) arrive first
         StandInEngine.Reset();
         StandInEngine.LogEnabled = false;
         StandInEngine.PrefsFile = Path.Combine(Path.GetTempPath(), "cardgame-test-" + Guid.NewGuid().ToString("N") + ".json");

@@ -24,25 +24,18 @@ namespace GoogleMobileAds.Api
             StandInEngine.NextFrame(() =>
             {
                 if (StandInFail)
-                    failed?.Invoke(ad, new AdFailedToLoadEventArgs { Message = "No fill" });
+                    failed?.Invoke(ad, new AdFailedToLoadEventArgs());
                 else
                     loaded();
             });
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class CustomNativeEventArgs : EventArgs { }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public class AdSize
     {
@@ -137,7 +130,7 @@ namespace GoogleMobileAds.Api
             Console.WriteLine("Ad: admob shows rewarded video " + adUnitId);
             StandInEngine.NextFrame(() =>
             {
-                OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+                OnAdRewarded?.Invoke(this, new Reward());
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
         }

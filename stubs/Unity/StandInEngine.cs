@@ -18,7 +18,7 @@ namespace UnityEngine
     {
         /// <summary>Game seconds per frame (fixed, so runs repeat).</summary>
         public static float FrameTime = 1f / 30f;
-        /// <summary>Debug.Log/LogWarning print only while true; errors and exceptions always print.</summary>
+        /// <summary>Debug.Log prints only while true; errors and exceptions always print.</summary>
         public static bool LogEnabled = true;
         /// <summary>Elements given to a null array field of engine objects by the inspector wiring.</summary>
         public static int DefaultArrayLength = 4;
@@ -33,7 +33,6 @@ namespace UnityEngine
         public static readonly List<Exception> Exceptions = new List<Exception>();
         /// <summary>The PlayerPrefs file: CARDGAME_PREFS, else ./playerprefs.json; re-read when set.</summary>
         public static string PrefsFile { get { return PlayerPrefs.File; } set { PlayerPrefs.Open(value); } }
-        public static TaskScheduler MainThreadScheduler { get { return scheduler; } }
 
         static readonly MainScheduler scheduler = new MainScheduler();
         static readonly ConcurrentQueue<Action> nextFrame = new ConcurrentQueue<Action>();
@@ -62,8 +61,8 @@ namespace UnityEngine
         public static void RunSeconds(float s) { RunFrames((int)Math.Ceiling(s / FrameTime - 1e-4)); }
 
         /// <summary>One frame: NextFrame queue, pending scene, Start, Update, coroutines, LateUpdate,
-        /// end-of-frame coroutines, destruction, then time advances. Runs as a task on
-        /// MainThreadScheduler, so continuations made during it come back on a later frame.</summary>
+        /// end-of-frame coroutines, destruction, then time advances. Runs as a task on the
+        /// main-thread scheduler, so continuations made during it come back on a later frame.</summary>
         public static void RunFrame()
         {
             mainThread = Thread.CurrentThread;
@@ -198,7 +197,7 @@ namespace UnityEngine
 
         internal static void Keep(Object target)
         {
-            var g = target as GameObject ?? (target as Component)?.gameObject;
+            var g = target as GameObject;
             if (g != null) g.transform.root.gameObject.keep = true;
         }
 
@@ -214,24 +213,13 @@ namespace UnityEngine
 
         internal static void DestroyNow(Object o)
         {
-            if ((object)o == null || o.destroyed) return;
-            if (o is GameObject g)
-            {
-                var comps = new List<Component>();
-                CollectTree(g, new HashSet<GameObject>(), comps);
-                foreach (var b in comps.OfType<MonoBehaviour>()) Ending(b);
-                foreach (var c in comps) { c.destroyed = true; c.go.destroyed = true; }
-                if (g.transform.parentT != null) g.transform.parentT.children.Remove(g.transform);
-                g.transform.parentT = null;
-            }
-            else if (o is Component c)
-            {
-                if (c is Transform) return;
-                if (c is MonoBehaviour b) Ending(b);
-                c.destroyed = true;
-                c.go.components.Remove(c);
-            }
-            else o.destroyed = true;
+            if (!(o is GameObject g) || g.destroyed) return;
+            var comps = new List<Component>();
+            CollectTree(g, new HashSet<GameObject>(), comps);
+            foreach (var b in comps.OfType<MonoBehaviour>()) Ending(b);
+            foreach (var c in comps) { c.destroyed = true; c.go.destroyed = true; }
+            if (g.transform.parentT != null) g.transform.parentT.children.Remove(g.transform);
+            g.transform.parentT = null;
         }
 
         static void Ending(MonoBehaviour b)
@@ -431,7 +419,6 @@ namespace UnityEngine
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null) { var a = original.CloneAsset(); a.name = original.name + "(Clone)"; return (T)a; }
             var map = new Dictionary<Object, Object>();
             var pairs = new List<KeyValuePair<Component, Component>>();
             GameObject copy;
@@ -452,7 +439,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            var g = new GameObject(src.name) { tag = src.tag };
+            var g = new GameObject(src.name);
             g.activeFlag = src.activeFlag;
             map[src] = g;
             var st = (RectTransform)src.transform; var dt = (RectTransform)g.transform;

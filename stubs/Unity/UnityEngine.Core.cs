@@ -25,8 +25,6 @@ namespace UnityEngine
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && Gone(this); }
         public override int GetHashCode() { return id; }
 
-        internal Object CloneAsset() { var c = (Object)MemberwiseClone(); c.id = ++lastId; return c; }
-
         public static T Instantiate<T>(T original) where T : Object { return StandInEngine.Clone(original, null, false, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return StandInEngine.Clone(original, parent, false, null, null); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return StandInEngine.Clone(original, parent, worldPositionStays, null, null); }
@@ -42,11 +40,9 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool assetRoot, keep, activeFlag = true;
-        public string tag = "Untagged";
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -101,10 +97,7 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
     }
@@ -112,7 +105,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         internal bool enabledFlag = true;
-        public bool enabled { get { return enabledFlag; } set { if (enabledFlag == value) return; enabledFlag = value; StandInEngine.Touch(go); } }
         public bool isActiveAndEnabled { get { return enabledFlag && go.activeInHierarchy; } }
     }
 
@@ -121,8 +113,6 @@ namespace UnityEngine
         internal bool awoken, started, live;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return StandInEngine.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
-        public void StopAllCoroutines() { StandInEngine.StopCoroutines(this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -160,8 +150,6 @@ namespace UnityEngine
         }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        /// <summary>A direct child by name.</summary>
-        public Transform Find(string n) { return children.Find(c => c.name == n); }
         public void SetSiblingIndex(int index)
         {
             if (parentT == null) return;
@@ -193,7 +181,7 @@ namespace UnityEngine
             get
             {
                 var size = sizeDelta + Vector2.Scale(anchorMax - anchorMin, ParentSize);
-                return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
+                return new Rect(0, 0, size.x, size.y);
             }
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: assets and media components (Sprite, Texture2D, Material,
 // Renderer, AudioClip, AudioSource, Animator, ParticleSystem). Nothing is drawn or heard: assets
-// are blank placeholders with names, sounds and triggers are printed or recorded.
+// are blank placeholders with names, sounds are printed, triggers reach OnAnimatorTrigger.
 using System;
 
 namespace UnityEngine
@@ -43,10 +43,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, name = texture != null ? texture.name : "" };
+            return new Sprite { name = texture != null ? texture.name : "" };
         }
     }
 
@@ -62,10 +61,8 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         /// <summary>Placeholder clips last no time, so nothing is ever still playing.</summary>
         public bool isPlaying { get { return false; } }
-        public void Play() { Sound(clip); }
         public void PlayOneShot(AudioClip clip) { Sound(clip); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { Sound(clip); }
         void Sound(AudioClip c) { Console.WriteLine("Sound: " + (c != null ? c.name : "(none)") + " on " + name); }
@@ -73,17 +70,11 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>The last trigger set (stand-in only).</summary>
-        public string lastTrigger;
         public void SetTrigger(string name)
         {
-            lastTrigger = name;
             StandInEngine.OnAnimatorTrigger?.Invoke(this, name);
         }
     }
 
-    public class ParticleSystem : Component
-    {
-        public void Play() { }
-    }
+    public class ParticleSystem : Component { }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         static string Text(object m) { return m == null ? "Null" : m.ToString(); }
         public static void Log(object message) { if (StandInEngine.LogEnabled) Console.WriteLine(Text(message)); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { if (StandInEngine.LogEnabled) Console.WriteLine("Warning: " + Text(message)); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + Text(message)); }
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
@@ -30,7 +29,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get { return StandInEngine.FrameTime * timeScale; } }
-        public static float unscaledDeltaTime { get { return StandInEngine.FrameTime; } }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale = 1f;
@@ -61,8 +59,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() { var v = Values; System.IO.File.WriteAllText(File, JsonConvert.SerializeObject(v, Formatting.Indented)); }
     }
 
@@ -135,10 +131,9 @@ namespace UnityEngine
         {
             return string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, settings);
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) { JsonConvert.PopulateObject(json, objectToOverwrite, settings); }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application

@@ -18,8 +18,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
     }
 
@@ -27,15 +25,13 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
+    public enum EventTriggerType { PointerClick, Drag, BeginDrag, EndDrag }
 
     public class BaseEventData { }
     public class PointerEventData : BaseEventData { }
@@ -55,8 +51,8 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
+    public enum HorizontalWrapMode { Wrap }
+    public enum VerticalWrapMode { Truncate }
 
     public abstract class Graphic : Behaviour
     {
@@ -104,7 +100,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : Behaviour
     {
-        public RectTransform content;
         public float verticalNormalizedPosition;
     }
 
@@ -127,7 +122,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile { string userName { get; } string id { get; } bool isFriend { get; } }
+    public interface IUserProfile { string userName { get; } string id { get; } }
     public interface ILocalUser : IUserProfile
     {
         void Authenticate(Action<bool> callback);
@@ -150,7 +145,6 @@ namespace UnityEngine
         {
             public string userName { get { return ""; } }
             public string id { get { return ""; } }
-            public bool isFriend { get { return false; } }
             public bool authenticated { get { return false; } }
             public bool underage { get { return false; } }
             public void Authenticate(Action<bool> callback) { StandInEngine.NextFrame(() => callback(false)); }

@@ -31,8 +31,6 @@ namespace UnityEngine.Advertisements
             StandInEngine.NextFrame(() => ready = !StandInFail);
         }
 
-        public static bool IsReady() { return ready; }
-
         public static bool IsReady(string placementId) { return ready; }
 
         public static void Show(string placementId, ShowOptions showOptions)

@@ -1,29 +1,27 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), a billing stand-in that answers unpaid:
 // Initialize succeeds at the next frame with the configured products (available to purchase, no
-// receipt, prices from StandInStore's catalogue); every purchase ends in OnPurchaseFailed and a
+// receipt, each at $0.99); every purchase ends in OnPurchaseFailed and a
 // restore answers false. Only a test's own StandInStore.MarkPaid(id) makes the next purchase of that
 // product paid: then ProcessPurchase gets it with a receipt. The project's own
 // UnityEngine/Purchasing/DemoInventory.cs also lives in this namespace.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { NonConsumable }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, PaymentDeclined, Unknown }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public class ProductDefinition
     {
         public string id { get; internal set; }
         public string storeSpecificId { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class ProductMetadata
@@ -97,7 +95,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition { id = id, storeSpecificId = id, type = type });
+            products.Add(new ProductDefinition { id = id, storeSpecificId = id });
             return this;
         }
     }
@@ -109,17 +107,16 @@ namespace UnityEngine.Purchasing
             var store = new StandInStore(listener);
             foreach (ProductDefinition d in builder.products)
             {
-                decimal price = StandInStore.Prices.TryGetValue(d.id, out decimal p) ? p : StandInStore.DefaultPrice;
                 store.products.list.Add(new Product
                 {
                     definition = d,
                     availableToPurchase = true,
                     metadata = new ProductMetadata
                     {
-                        localizedPrice = price,
+                        localizedPrice = 0.99m,
                         isoCurrencyCode = "USD",
                         localizedTitle = d.id,
-                        localizedPriceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture),
+                        localizedPriceString = "$0.99",
                     },
                 });
             }
@@ -130,10 +127,6 @@ namespace UnityEngine.Purchasing
     /// <summary>The store: controller and extensions in one.</summary>
     public class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
-        /// <summary>The catalogue: prices by product id; others cost DefaultPrice (USD).</summary>
-        public static readonly Dictionary<string, decimal> Prices = new Dictionary<string, decimal>();
-        public static decimal DefaultPrice = 0.99m;
-
         static readonly HashSet<string> paid = new HashSet<string>();
 
         /// <summary>For tests only: the next purchase of this product is paid.</summary>
