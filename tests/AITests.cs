@@ -13,8 +13,8 @@ public class AITests : IDisposable
     [Theory]
     [InlineData(GT.CALL_BREAK, "-1 -1 -1 -1", "C2 C3 C4 C5 C6 C7 C8 D2 D3 D4 D5 D6 D7", 1, 12)]       // no tricks: still 1
     [InlineData(GT.SPADES, "-1 -1 10 -1", "SA SK SQ SJ S10 S9 S8 HA HK DA DK CA CK", 0, 3)]          // partner bid 10
-    [InlineData(GT.TARNEEB, "-1 -1 -1 12", "SA SK SQ SJ S10 HA HK DA DK C5 C4 C3 C2", 13, 13)]      // above 12, or pass
-    public void BidWithinRange(GT game, string bids, string hand, int min, int max)
+    [InlineData(GT.TARNEEB, "-1 -1 -1 12", "SA SK SQ SJ S10 HA HK DA DK C5 C4 C3 C2", 13, 13, true)] // above 12, or pass
+    public void BidWithinRange(GT game, string bids, string hand, int min, int max, bool mayPass = false)
     {
         Table.Start(game);
         string[] ranks = { "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K", "A" };
@@ -29,10 +29,7 @@ public class AITests : IDisposable
 
         int bid = LCAIBid.ProposedBid(Table.Seat(0), LCAIBid.BidConfidenceLevel.AVERAGE);
 
-        if (!(game == GT.TARNEEB && bid == 0))
-        {
-            Assert.InRange(bid, min, max);
-        }
+        Assert.True((mayPass && bid == 0) || (bid >= min && bid <= max), "bid " + bid);
     }
 
     [Fact]

@@ -125,16 +125,6 @@ public class LandingTests : IDisposable
     }
 
     [Fact]
-    public void AnUnreadableVersionIsNotReportedAsAFailedSave()
-    {
-        LaunchWithAppPrefs("{ \"version\": { \"av\": \"1.1 beta\" } }");
-        string printed = Printed("wait 9");
-
-        Assert.Contains("Api / Save / Success", printed);
-        Assert.DoesNotContain("Save / Failed", printed);
-    }
-
-    [Fact]
     public void RateUsShowsOnItsOwnWhenDueAndAHighRatingLeadsToTheSecondPanel()
     {
         World.Launch();

@@ -194,19 +194,4 @@ public class MenusTests : IDisposable
         Assert.False(Live<TrumpBrokenToast>());
         World.NoExceptions();
     }
-
-    [Fact]
-    public void WelcomeShowsOnlyWhileItsKeySaysItWasNeverShown()
-    {
-        World.Launch();
-        LandingPage page = LandingPage.curInstance;
-
-        Assert.True(AlertWelcome.Show(page, page.transform));
-        Assert.Contains("open pop-ups: AlertWelcome", Screen());
-        World.Run("AlertWelcome.actCancel");
-        Assert.False(AlertWelcome.Show(page, page.transform));
-        Assert.Contains("open pop-ups: none", Screen());
-        Assert.Equal(1, PlayerPrefs.GetInt("ShowWelcomeKey"));
-        World.NoExceptions();
-    }
 }

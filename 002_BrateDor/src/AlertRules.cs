@@ -94,7 +94,9 @@ public class AlertRules : LCAlertBase
 		// listed gets only the source line.
 		GamesDatabase.GameType gameType = Game.gameType;
 		// Before any game is picked (the landing page), the rules are those of the app's own game.
-		if (gameType == GamesDatabase.GameType.NONE) { gameType = LCardsSetup.gameTypeBundle; }
+		if (gameType == GamesDatabase.GameType.NONE) {
+			gameType = LCardsSetup.gameTypeBundle;
+		}
 
 		// Each section clones titleProto, then detailProto, as children of the scroll content, so
 		// list order follows the order of these calls.

@@ -55,13 +55,8 @@ public class AlertWelcome : LCAlertBase
     {
         LCLog.Debug("ShowWelcome()");
 
-		// Shown only while the key says the welcome was never shown.
-		if (curInstance != null || HaveShownWelcome()) {
-			return false;
-		}
-		_sender = sender;
-		curInstance = Instantiate(Resources.Load("LCGAlerts/AlertWelcomePrefab") as GameObject, parentTransform, false);
-		return true;
+		// Always returns false and never instantiates the screen.
+		return false;
     }
 
     public static bool HaveShownWelcome()

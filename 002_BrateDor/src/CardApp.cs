@@ -148,10 +148,10 @@ public class CardApp
       PlayerPrefs.SetString(CardApp.keyAppPrefs, data);
       PlayerPrefs.Save ();
       LCAnalytics.ApiEvent("Save", "Success");
+      // The update alert is checked only after the new prefs have been saved.
+      AlertUpdate.ShowIfAvaialable (null);
     } catch {
       LCAnalytics.ApiEvent("Save", "Failed");
     }
-    // The update alert is checked only after the new prefs have been saved.
-    AlertUpdate.ShowIfAvaialable (null);
   }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Only one music object is kept alive across scene loads. The prefab is loaded once, and later
-/// calls return early.
+/// calls return early; turning sound off removes it, and the next call loads it again.
 /// </summary>
 public class LCMusic : MonoBehaviour {
     static GameObject curInstance = null;
