@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Facebook.Unity;
 using Firebase.Database;
@@ -70,6 +71,20 @@ public class LandingTests : IDisposable
 
         World.Restart();
         Assert.Equal(installed, PlayerPrefs.GetString("installDateKey"));
+        World.NoExceptions();
+
+        // The dates saved under one device language are read back under another.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            World.Launch();
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            World.Restart();
+            World.Run("LandingPage.actRateUs", "wait 1");
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Contains("pop-up AlertRateUs", Screen());
         World.NoExceptions();
     }
 

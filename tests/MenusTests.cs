@@ -146,8 +146,9 @@ public class MenusTests : IDisposable
         Assert.Contains("speedSlider: value 0.8", Screen());
         Assert.Equal(7.8f, CardApp.animSpeedMakeMove(), 3);
 
-        World.Run("set soundSwitch on", "AlertSettings.actCancel");
+        World.Run("set soundSwitch on", "set speedSlider 0.5", "AlertSettings.actCancel");
         Assert.True(Live<LCMusic>());
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("LCSpeedState"), 3);
         World.NoExceptions();
     }
 

@@ -333,6 +333,17 @@ public class OnlineTests
     }
 
     [Fact]
+    public void TheLobbyKeepsListingWhenTheSignInIsReportedAgain()
+    {
+        World.Launch();
+        Write(new Dictionary<string, object> { { "tables-new/g8/v1/T5", PubTable("Asha", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) } });
+        OpenLobby();
+        World.Run("AlertMultiPlayer.UpdateLoginStatus", "wait 1");
+        Assert.Contains("textPlr1: \"Asha\"", Screen());
+        World.NoExceptions();
+    }
+
+    [Fact]
     public void TheLobbyStopsListingOnceTheGameStarts()
     {
         Host();

@@ -15,6 +15,7 @@ public class StaffTests : IDisposable
         LCDebugSetup.autoPlayGame = false;
         TablesPvt.clearExistingTableData();
         Environment.SetEnvironmentVariable("CARDGAME_FB_USER_NAME", null);
+        Environment.SetEnvironmentVariable("CARDGAME_DEBUG_BUILD", null);
     }
 
     /// <summary>The raw JSON at a path of the database tree (null when nothing is there).</summary>
@@ -52,6 +53,8 @@ public class StaffTests : IDisposable
         Assert.Contains("\"fi\":\"100000000000001\"", Db("users-pvt/" + me));
         Assert.Equal("{\"SampleFaceUserID2\":true,\"SampleFaceUserID3\":true,\"SampleFaceUserID4\":true,\"SampleFaceUserID5\":true}", Db("friends-book/" + me + "/c"));
         Assert.Equal("{\"other\":\"F3\"}", Db("friends-fire/" + me + "/c"));
+        FrndsBook.reloadFaceFriendsFromStorage();
+        Assert.Equal("F3", FrndsBook.myFriends["other"]);
 
         World.Run("BrateDorDbEgRoot.actBack", "wait 1");
         Assert.Contains("== page LandingPage", Screen.Describe());
@@ -72,8 +75,14 @@ public class StaffTests : IDisposable
         Assert.Equal(new[] { "{\"ad\":\"Move Detail\",\"fi\":5,\"uf\":\"" + me + "\"}", "{\"ad\":\"Chat Detail\",\"fi\":6,\"uf\":\"" + me + "\"}",
             "{\"ad\":\"Cards Detail\",\"fi\":7,\"uf\":\"" + me + "\"}" }, posts);
 
+        // Another player holds seat 3; the kick clears it.
+        TablesPvt.setPlayerIDAtPos(2, "fb-1003");
+        FirebaseDatabase.DefaultInstance.GetReference(pub + "/bz/b3").SetValueAsync(new Dictionary<string, object> { { "nf", "Cyrus" } });
+        World.Run("BrateDorDbEgTable.actKickUser 2", "wait 0.5");
+        Assert.Null(Db(pub + "/bz/b3"));
+
         // No game runs here, so the tester is no host and a move only records the table's new place.
-        World.Run("BrateDorDbEgTable.actKickUser 2", "BrateDorDbEgTable.actMoveTableToClosed", "wait 0.5");
+        World.Run("BrateDorDbEgTable.actMoveTableToClosed", "wait 0.5");
         Assert.Equal(BrateDorPubLocation.FULL, TablesPub.curPubActualLocation);
         Assert.NotNull(Db(pub));
         World.Run("BrateDorDbEgTable.actLeaveTable");
@@ -94,6 +103,11 @@ public class StaffTests : IDisposable
         World.Run("BrateDorDbEgRoomCell.actJoin", "wait 0.5");
         Assert.Equal("{\"ge\":602,\"pi\":\"-T1\"}", Db("users-pub/" + me + "/gm"));
         Assert.Contains("\"ed\":", Db("tables-reqs/g602/v1/-T1/pr/" + me));
+
+        // Once the room has closed, listing again lists none.
+        FirebaseDatabase.DefaultInstance.GetReference("tables-new/g602/v1/-T1").RemoveValueAsync();
+        World.Run("BrateDorDbEgRooms.actBack", "BrateDorDbEgRoot.actListGameRooms", "wait 0.5");
+        Assert.Empty(Commands.Candidates(typeof(BrateDorDbEgRoomCell)));
         World.NoExceptions();
     }
 
@@ -107,6 +121,7 @@ public class StaffTests : IDisposable
     public void AdminTesterSwitchTurnsAutoplayOnAndOff()
     {
         Environment.SetEnvironmentVariable("CARDGAME_FB_USER_NAME", "Alex Sample");
+        Environment.SetEnvironmentVariable("CARDGAME_DEBUG_BUILD", "1");
         StartGame();
         World.Run("GamePage.actAdminTester", "wait 0.5");
         Assert.Contains("== pop-up AdminTester: actClose", Screen.Describe());
@@ -125,8 +140,15 @@ public class StaffTests : IDisposable
     }
 
     [Fact]
-    public void AdminTesterClosesItselfForOtherUsers()
+    public void AdminTesterClosesItselfForOtherUsersAndInTheReleaseBuild()
     {
+        Environment.SetEnvironmentVariable("CARDGAME_DEBUG_BUILD", "1");
+        StartGame();
+        World.Run("GamePage.actAdminTester", "wait 0.5");
+        Assert.DoesNotContain("pop-up AdminTester", Screen.Describe());
+
+        Environment.SetEnvironmentVariable("CARDGAME_DEBUG_BUILD", null);
+        Environment.SetEnvironmentVariable("CARDGAME_FB_USER_NAME", "Alex Sample");
         StartGame();
         World.Run("GamePage.actAdminTester", "wait 0.5");
         Assert.DoesNotContain("pop-up AdminTester", Screen.Describe());

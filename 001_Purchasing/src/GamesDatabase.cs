@@ -30,9 +30,9 @@ public class GamesDatabase {
         TREX        = 31,       
         CANASTA     = 32,
         THIRTY_ONE  = 33,
-        FLUXX       = 31,
-        DOPPELKOPF  = 32,
-        SUECA       = 33,
+        FLUXX       = 34,
+        DOPPELKOPF  = 35,
+        SUECA       = 36,
 
         // 41-50
         TEEN_DO_PAANCH = 41,        // Bada Teen Patti
@@ -157,7 +157,7 @@ public class GamesDatabase {
             case GameType.NONE: return "Delude Cards";
 
             case GameType.HEARTS: return "Hearts";
-            case GameType.DURAK: return "Druak";
+            case GameType.DURAK: return "Durak";
 
             case GameType.SPADES: return "Spades";
             case GameType.BELOTE: return "Belote";

@@ -4,8 +4,9 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 /// <summary>
-/// Hidden staff screen. Outside the editor, it closes itself unless the logged-in display name
-/// matches one fixed name, compared case-insensitively.
+/// Hidden staff screen. Outside the editor, it closes itself unless this is a development build
+/// and the logged-in display name matches one fixed name, compared case-insensitively; a release
+/// build never opens it.
 /// </summary>
 public class AdminTester : LCAlertBase
 {
@@ -43,7 +44,7 @@ public class AdminTester : LCAlertBase
         string name = BrateDorUtils.faceUserName;
         if (!Application.isEditor)
         {
-            if (string.IsNullOrEmpty(name) || name.ToLower() != "alex sample")
+            if (!Debug.isDebugBuild || string.IsNullOrEmpty(name) || name.ToLower() != "alex sample")
             {
                 DismissMe();
                 return;

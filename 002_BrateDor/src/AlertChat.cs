@@ -85,15 +85,14 @@ public class AlertChat : LCAlertBase
     }
 
     /// <summary>
-    /// Rebuilds the transcript as one text block, starting with a system welcome line. The Debug
-    /// line dereferences chatMsgs with only a curGame check.
+    /// Rebuilds the transcript as one text block, starting with a system welcome line.
     /// </summary>
     void LoadOnlineMsgs()
     {
         foreach (Transform child in containerMsgs.transform)
         {
         }
-        LCLog.Debug("LoadOnlineMsgs(): CurGame: " + Game.curGame + " Msgs: " + (Game.curGame != null ? (Game.curGame.chatMsgs.Count.ToString()) : "NONE"));
+        LCLog.Debug("LoadOnlineMsgs(): CurGame: " + Game.curGame + " Msgs: " + (Game.curGame != null && Game.curGame.chatMsgs != null ? (Game.curGame.chatMsgs.Count.ToString()) : "NONE"));
 
         PushOnlineMsg("System", "Welcome !", false);
         if (Game.curGame != null && Game.curGame.chatMsgs != null)

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Auth;
 using BrateDor;
 using BrateDor.Db;
@@ -164,7 +165,7 @@ public class AlertMultiPlayer : LCAlertBase
         anaDic.Add("GameType", gameID.ToString());
         anaDic.Add("FetchType", fetchType.ToString());
         FetchQuery(gameID, fetchType)
-        .GetValueAsync().ContinueWith(task => {
+        .GetValueAsync().ContinueWithOnMainThread(task => {
             // The callback may run after the popup was dismissed; curInstance is cleared in
             // ClearMemoryClaims, so nothing is processed then.
             if (curInstance == null)
@@ -212,7 +213,8 @@ public class AlertMultiPlayer : LCAlertBase
 
     /// <summary>
     /// Starts a fresh listing: clears both row maps and destroys every row object before
-    /// subscribing again, so stale rows from an earlier session never stay on screen.
+    /// subscribing again, so stale rows from an earlier session never stay on screen. A listing
+    /// already subscribed is unsubscribed first, so the new subscription lists its tables again.
     /// </summary>
     public void RestartFetchingTables()
     {
@@ -225,6 +227,10 @@ public class AlertMultiPlayer : LCAlertBase
         {
             Destroy(child.gameObject);
         }
+        StopFetchingTables(Game.gameType, BrateDorPubLocation.NEW);
+        StopFetchingTables(Game.gameType, BrateDorPubLocation.IN_PROGRESS);
+        isFetchingNew = false;
+        isFetchingInProg = false;
         StartFetchTables(Game.gameType, BrateDorPubLocation.NEW);
         StartFetchTables(Game.gameType, BrateDorPubLocation.IN_PROGRESS);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -158,14 +159,14 @@ public class AlertRateUs : LCAlertBase
 		}
 		// Parses the "U" string written by SetupNextRateDate; it is read back as a local-kind
 		// DateTime.
-		return DateTime.Parse(dateStr);
+		return LCStorage.ParseStoredDate(dateStr);
 	}
 
 	public static string SetupNextRateDate(int days)
 	{
 		string dateStr;
 		// "U" is the universal full date/time pattern, e.g. now plus 6 days.
-		dateStr = DateTime.UtcNow.AddDays(days).ToString("U");
+		dateStr = DateTime.UtcNow.AddDays(days).ToString("U", CultureInfo.InvariantCulture);
 
 		PlayerPrefs.SetString(_rateNextDateKey, dateStr);
 		PlayerPrefs.Save();

@@ -231,9 +231,9 @@ public class AlertRoundOver : LCAlertBase
                 tipText.text = "Winning target is not set!";
             }
         }
-        // Win/loss stats are counted only on real round-over screens, not reviews. Any open of one
-        // counts once.
-        if (!isIntermediateReview)
+        // Win/loss stats are counted once a game, on the real round-over screen at game over, not
+        // on reviews.
+        if (!isIntermediateReview && Game.curGame.IsGameOver())
         {
             if ((screenType == ScreenDetails.GameWonSingle) || (screenType == ScreenDetails.GameWonTeam))
             {
@@ -300,8 +300,9 @@ public class AlertRoundOver : LCAlertBase
 
         if (!isIntermediateReview)
         {
-            // Moves on only from RoundSummary; any other state is left untouched.
-            if (GamePage.curInstance.curState == Game.State.RoundSummary)
+            // Moves on only from RoundSummary of a game on the game page; any other state is left
+            // untouched.
+            if (GamePage.curInstance != null && Game.curGame != null && GamePage.curInstance.curState == Game.State.RoundSummary)
             {
                 if (Game.curGame.IsGameOver())
                 {

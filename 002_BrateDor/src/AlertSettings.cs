@@ -45,7 +45,7 @@ public class AlertSettings : LCAlertBase
 	public void actChangeBGColors()
 	{
 		// Each theme button opens the selector on the same sender, then closes settings, which
-		// still saves sound and vibration.
+		// still saves sound, vibration and speed.
 		AlertThemeSelector.Show(sender, AlertThemeSelector.ThemeEditorType.BASE_AND_COLORS);
 		DismissMe ();
 	}
@@ -71,7 +71,7 @@ public class AlertSettings : LCAlertBase
 		LCAnalytics.Event(LCAnalytics.catPopUp, eventAction, "Apply", atts);
 
 
-		// Saved here and again in DismissMe; both writes store the same switch states.
+		// Saved here and again in DismissMe; both writes store the same states.
 		SaveSoundPrefs();
 		SaveVibratePrefs ();
 		LCStorage.setGameSpeed (speedSlider.value);
@@ -107,11 +107,13 @@ public class AlertSettings : LCAlertBase
 	#endregion
 
 	/// <summary>
-	/// Every exit, Cancel included, saves the switch states, so cancelling does not undo toggles.
+	/// Every exit, Cancel included, saves the switch states and the speed, so cancelling does not
+	/// undo changes.
 	/// </summary>
 	void DismissMe(){
 		SaveSoundPrefs();
 		SaveVibratePrefs ();
+		LCStorage.setGameSpeed (speedSlider.value);
 		Destroy(gameObject);
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 
 // prefab should be in	
 // Resources/LCGAlerts/AlertUpdate/AlertUpdatePrefab
@@ -96,7 +97,7 @@ public class AlertUpdate : LCAlertBase
 
 	public static void UpdateLastReqDateToCurrent ()
 	{
-		PlayerPrefs.SetString (_lastRequestUpdate, DateTime.UtcNow.ToString ("U"));
+		PlayerPrefs.SetString (_lastRequestUpdate, DateTime.UtcNow.ToString ("U", CultureInfo.InvariantCulture));
 		PlayerPrefs.Save();
 	}
 
@@ -111,18 +112,18 @@ public class AlertUpdate : LCAlertBase
 	private static TimeSpan timeSinceLastUpdateShown ()
 	{
 
-		string defVal = (DateTime.UtcNow.ToString ("U") );
+		string defVal = (DateTime.UtcNow.ToString ("U", CultureInfo.InvariantCulture) );
 		string dateStr = PlayerPrefs.GetString(_lastRequestUpdate, defVal);
-		// With no stored date, the default equals now; it is rewritten as five days ago so the
-		// first check passes the 12 hour limit.
-		if (defVal == dateStr) {
-			PlayerPrefs.SetString (_lastRequestUpdate, DateTime.UtcNow.AddDays (-5d).ToString ("U"));
+		// With no stored date, one is written as five days ago so the first check passes the 12
+		// hour limit.
+		if (!PlayerPrefs.HasKey (_lastRequestUpdate)) {
+			PlayerPrefs.SetString (_lastRequestUpdate, DateTime.UtcNow.AddDays (-5d).ToString ("U", CultureInfo.InvariantCulture));
 			PlayerPrefs.Save();
 			dateStr = PlayerPrefs.GetString(_lastRequestUpdate, defVal);
 		}
 
 		// Parses the stored "U" string back; it was written in UTC and compared against UtcNow.
-		DateTime date = DateTime.Parse(dateStr);
+		DateTime date = LCStorage.ParseStoredDate(dateStr);
 		TimeSpan diff = DateTime.UtcNow.Subtract (date);
 
 		LCLog.Debug ("Time Since last update shown: "+ diff.TotalSeconds);

@@ -28,13 +28,13 @@ public class BrateDorDbEgRooms : MonoBehaviour
         gameObject.SetActive(true);
         System.Action<Dictionary<string, TablesPub.Root>> fetchRoomsAction = delegate (Dictionary<string, TablesPub.Root> rooms)
           {
-              Debug.Log("actListGameRoomsSimple(): rooms: " + rooms.Count);
-              // An empty result returns before clearing, so the rows from the previous fetch stay
-              // on screen.
-              if (rooms.Count == 0)
+              // An empty result (null) lists no rooms, so the rows from the previous fetch are
+              // cleared too.
+              if (rooms == null)
               {
-                  return;
+                  rooms = new Dictionary<string, TablesPub.Root>();
               }
+              Debug.Log("actListGameRoomsSimple(): rooms: " + rooms.Count);
 
               // Clear the dic
               foreach (var cl in cells.Values)

@@ -22,8 +22,13 @@ public class BrateDorDbEgTable : MonoBehaviour
     {
         gameObject.SetActive(true);
         string error;
-        // The error text from table creation is thrown away.
         BrateDor.Db.TablesPvt.CreateNewTable(Game.gameType, out error);
+        // A table that could not be created leaves no panel to act on.
+        if (!string.IsNullOrEmpty(error))
+        {
+            Debug.Log("actCreateNewTable(): Error: " + error);
+            gameObject.SetActive(false);
+        }
     }
 
     public void actLeaveTable()

@@ -145,6 +145,8 @@ public static class EndRoundUtils
             
             RoundStats rs = plr.bidCurRound;
             RoundStats ts = Round.curRound.TeamStats(plr.team);
+            // The status from the previous check of this round, so a lost KOT is penalised once.
+            ObjectiveKotStatus prevKotStatus = rs.objKotStatus;
 
             int plrTeamHands = RndStatsUtils.TeamHands(Round.curRound, plr.team);
             int plrTeamScrapPointsInt = RndStatsUtils.TeamScrapPointsInt(Round.curRound, plr.team);
@@ -285,8 +287,9 @@ public static class EndRoundUtils
                     }
                 }
             }
-            // Penalty
-            else if (didPlrWillOffer)
+            // Penalty: only once the KOT can no longer be reached, and only at the check where that
+            // became so.
+            else if (didPlrWillOffer && rs.objKotStatus != ObjectiveKotStatus.IN_PROGRESS && rs.objKotStatus != prevKotStatus)
             {
                 rs.penaltyPoints += Game.novaSystem.kotObjective.plrPenaltyLostKotPreBid;
                 rs.penaltyPoints += rs.isBidBlind == false ? Game.novaSystem.kotObjective.plrPenaltyPreDecNonBlind : Game.novaSystem.kotObjective.plrPenaltyPreDecBlind;
@@ -624,11 +627,11 @@ public static class EndRoundUtils
             int plrTeamScrapPoints = RndStatsUtils.TeamScrapPointsInt(Round.curRound, plr.team);
             int plrTeamHands = RndStatsUtils.TeamHands(Round.curRound, plr.team);
 
-            // PLAY_AND_TEAM_BOTH needs both the player flag and the team flag here, which is stricter
-            // than the marking in ProcessBasicObjective.
+            // PLAY_AND_TEAM_BOTH tracks both flags, and either one scores, as either one ends the
+            // round in ProcessBasicObjective and picks the winning team above.
             if ((targetAchievedPlr == true && Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAYER_ONLY)
                 || (targetAchievedTeam == true && Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.TEAM_ONLY)
-                || (targetAchievedPlr == true && targetAchievedTeam == true && Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAY_AND_TEAM_BOTH)
+                || ((targetAchievedPlr == true || targetAchievedTeam == true) && Game.novaSystem.basicObjective.toBeAchBy == ObjectiveToBeAchievedBy.PLAY_AND_TEAM_BOTH)
                 )
             {
                 // A null winTeam lets every qualifying player score, for example in
@@ -767,11 +770,14 @@ public static class EndRoundUtils
                         rs.bonusPoints += bonusPlr;
                         logStr += " Bonus Points Player2> " + bonusPlr;
 
-                        // Unlike the other options, the fixed team bonus has no first-member
-                        // check, so each player of a team adds it to the team stats.
-                        float bonustTeam = Game.novaSystem.basicObjective.teamBonusPoints;
-                        trs.bonusPoints += bonustTeam;
-                        logStr += " Bonus Points Team2> " + bonustTeam;
+                        // As with the other options, only the team's first member adds the team
+                        // bonus, so a team gets it once.
+                        if (isTeamMember1)
+                        {
+                            float bonustTeam = Game.novaSystem.basicObjective.teamBonusPoints;
+                            trs.bonusPoints += bonustTeam;
+                            logStr += " Bonus Points Team2> " + bonustTeam;
+                        }
                     }
                     else if (Game.novaSystem.basicObjective.bonusPlayerPointsEarned == BonusPointsEarned.NA
                         || Game.novaSystem.basicObjective.bonusTeamPointsEarned == BonusPointsEarned.NA)

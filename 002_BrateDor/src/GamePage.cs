@@ -138,7 +138,7 @@ public class GamePage : MonoBehaviour
 		float startPt = AdsPage.isAdVisible ? -110 : -50;
 		float btnHeight = 100f;
 		
-		headerContainer.offsetMin = new Vector2(headerContainer.offsetMax.x, startPt - btnHeight/2);
+		headerContainer.offsetMin = new Vector2(headerContainer.offsetMin.x, startPt - btnHeight/2);
 		headerContainer.offsetMax = new Vector3(headerContainer.offsetMax.x, headerContainer.offsetMin.y + btnHeight);
 	}
 	

@@ -689,6 +689,7 @@ public static class LCAIMove
                         {
                             LogAICardsBuild(111, "Add high card with suit " + safeHCard.suit + " even if partner " +
                                                 "might not have point cards because very few cards left");
+                            safePointCards.Add(safeHCard);
                         }
                         else
                         {
@@ -839,7 +840,7 @@ public static class LCAIMove
                         return maxCard;
                     }
 
-                    List<Card> colorLowCards = sameColorCards.FindAll(x => x.gameVal < wonCard.gameVal);
+                    List<Card> colorLowCards = sameColorCards.FindAll(x => x.gameVal < wonCard.gameVal && playableCards.Contains(x));
                     if (colorLowCards.Count > 0)
                     {
                         // From same colour choose highest cards which least has probability to win
@@ -850,9 +851,9 @@ public static class LCAIMove
                     }
                     else
                     {
-                        // Play same colour min card to be safe
+                        // Play same colour min card that the rules allow, to be safe
                         // Algo 2506
-                        finalRec = sameColorCards[0];
+                        finalRec = sameColorCards.Find(x => playableCards.Contains(x));
                         LogAIMoveAlgo(2592, finalRec, "Nil: Dont have lower. Play lowest possible to be safe");
                         return finalRec;
                     }
@@ -968,9 +969,13 @@ public static class LCAIMove
                 if (sameColorCards[0].gameVal < wonCard.gameVal)
                 {
                     List<Card> lowerCards = playableCards.FindAll(x => x.gameVal < wonCard.gameVal);
-                    finalRec = lowerCards[lowerCards.Count - 1];
-                    LogAIMoveAlgo(2671, finalRec, "Opponent winner Nil: Play just enough low to try to make opponent win trick");
-                    return finalRec;
+                    // The rules may allow only higher cards; then the classic flow below decides.
+                    if (lowerCards.Count > 0)
+                    {
+                        finalRec = lowerCards[lowerCards.Count - 1];
+                        LogAIMoveAlgo(2671, finalRec, "Opponent winner Nil: Play just enough low to try to make opponent win trick");
+                        return finalRec;
+                    }
                 }
                 else
                 {

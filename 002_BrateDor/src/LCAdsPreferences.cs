@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public static class LCAdsPreferences
 {	
@@ -15,9 +16,9 @@ public static class LCAdsPreferences
 	/// </summary>
 	public static void UpdateLastAdDateToCurrent()
 	{
-		// "U" is universal full date/time; parsing it back depends on the current culture
-		// matching.
-		PlayerPrefs.SetString(_lastAdKey, DateTime.UtcNow.ToString("U"));
+		// "U" is universal full date/time, written in the invariant culture so that it parses
+		// back whatever the device's culture.
+		PlayerPrefs.SetString(_lastAdKey, DateTime.UtcNow.ToString("U", CultureInfo.InvariantCulture));
 		PlayerPrefs.Save();
 	}
 
@@ -27,7 +28,7 @@ public static class LCAdsPreferences
 	/// <returns></returns>
 	public static TimeSpan timeSinceLastAd()
 	{
-		string now = DateTime.UtcNow.ToString("U");
+		string now = DateTime.UtcNow.ToString("U", CultureInfo.InvariantCulture);
 		string lastAdDate = PlayerPrefs.GetString(_lastAdKey, now);
 		// The default is "now", so equality means no stored value, or one stored within the same
 		// second.
@@ -38,7 +39,7 @@ public static class LCAdsPreferences
 		}
 		// After a first-time write, lastAdDate is still the "now" string, so the result is about
 		// zero.
-		DateTime then = DateTime.Parse(lastAdDate);
+		DateTime then = LCStorage.ParseStoredDate(lastAdDate);
 		TimeSpan diff = DateTime.UtcNow.Subtract(then);
 		LCLog.Debug("Time Since last ad: " + diff.TotalSeconds);
 		return diff;

@@ -155,7 +155,10 @@ public static class LCAnalytics
         }
         LCMicroAnalytics.LogException(specEventParams);
 
-		LCLog.Exception(ex, action, label);
+		// LCLog.Exception needs an exception; a null one still sends the event.
+		if (ex != null) {
+			LCLog.Exception(ex, action, label);
+		}
 		LCAnalytics.Event ("Excpn", action, label, 0, eventParams);
     }
 

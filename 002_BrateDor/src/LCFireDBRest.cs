@@ -48,7 +48,7 @@ public class LCFireDBRest : MonoBehaviour
     private static string TaskStatusString(Task task)
     {
         if (task == null) return "NA";
-        if (task.IsCompleted) return "Completed";
+        if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled) return "Completed";
         if (task.IsFaulted) return "Faulted";
         if (task.IsCanceled) return "Cancelled";
         return "Unknown";

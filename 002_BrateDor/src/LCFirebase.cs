@@ -7,6 +7,7 @@ using Firebase;
 using Firebase.Analytics;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Messaging;
 using Facebook.Unity;
 
@@ -94,7 +95,7 @@ public static class LCFirebase
 	public static bool AuthLogin (bool isReEstablish)
 	{
 		var eventName = "AutLogin";
-		var faceTok = AccessToken.CurrentAccessToken.TokenString;
+		var faceTok = AccessToken.CurrentAccessToken != null ? AccessToken.CurrentAccessToken.TokenString : null;
 		// Without a social token there is nothing to exchange, so the method fails early and logs
 		// the reason.
 		if (string.IsNullOrEmpty (faceTok)) {
@@ -108,7 +109,7 @@ public static class LCFirebase
 		LCMicroAnalytics.LogLogin("Fire", null);
 
 		Credential credential = FacebookAuthProvider.GetCredential(faceTok);
-		auth.SignInWithCredentialAsync (credential).ContinueWith(siginintask => {
+		auth.SignInWithCredentialAsync (credential).ContinueWithOnMainThread(siginintask => {
 			LCLog.Debug ("SignInWithCredentialAsync");
 			// Counts the sign-in as successful only when the task finished without being cancelled
 			// or faulted.
@@ -230,11 +231,9 @@ public static class LCFirebase
             Firebase.Analytics.Parameter[] epArr = new Firebase.Analytics.Parameter[eventParams.Count];
             int cnt = 0;
             foreach (var key in eventParams.Keys) {
-                // Each value is cast with "as string", so a non-string value becomes null.
-                // Regex.Replace then throws on null, and the catch below logs the event without
-                // parameters.
+                // Each value is logged as its text, so a number is sent as its digits.
                 epArr.SetValue(new Firebase.Analytics.Parameter
-                        (key, CleanFirebaseParamValue (eventParams[key] as string))
+                        (key, CleanFirebaseParamValue (Convert.ToString (eventParams[key])))
                         , cnt++);
             }
             Firebase.Analytics.FirebaseAnalytics.LogEvent(etName, epArr);
@@ -253,9 +252,9 @@ public static class LCFirebase
         string repl = @"_";
         System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(pat);
         string newStr = regex.Replace(str, repl);
-        // Names longer than 39 characters are cut to 38. A 45-character name keeps its first 38
+        // Names longer than 40 characters are cut to 40. A 45-character name keeps its first 40
         // characters.
-        if(newStr.Length > 39) newStr = newStr.Substring(0,38);
+        if(newStr.Length > 40) newStr = newStr.Substring(0,40);
         return newStr;
     }
 

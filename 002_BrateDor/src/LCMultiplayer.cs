@@ -501,7 +501,9 @@ public static class LCMultiplayer  {
 				}
 			}
 			
-			if (Game.curGame.hostPlayer == Game.curGame.localPlayer) {
+			// As on a join, only the host of an online table broadcasts seating; a kicked player
+			// has gone back to local play.
+			if (Game.gameMode == Game.GameMode.FirePlay && Game.curGame.hostPlayer == Game.curGame.localPlayer) {
 
 				if (isNewHost) {
 					BrateDor.Multiplayer.LCFireGame.SendFullPlayersUpdate();

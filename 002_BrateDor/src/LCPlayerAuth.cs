@@ -27,12 +27,8 @@ public class LCPlayerAuth
 	private static string _LcPsNameVal = string.Empty;
 	private static string _LcPsIdVal = string.Empty;
 
-	/// <summary>
-	/// These keys have the same text as the Play keys, so Game Center data and Play data overwrite
-	/// each other in PlayerPrefs.
-	/// </summary>
-	private static string _LcGcNameKey = "LcPsNameKey";
-	private static string _LcGcIdKey = "LcPsIdKey";
+	private static string _LcGcNameKey = "LcGcNameKey";
+	private static string _LcGcIdKey = "LcGcIdKey";
 	private static string _LcGcNameVal = string.Empty;
 	private static string _LcGcIdVal = string.Empty;
 

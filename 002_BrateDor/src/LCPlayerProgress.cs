@@ -80,16 +80,15 @@ public class LCPlayerProgress : MonoBehaviour
 
             case PlProgBarStyle.UNLIMITED_ONEWAY:
 
-                // Here the callback runs every frame, not only on wrap, while the bar keeps
-                // cycling over 20 seconds by default.
+                // As above, the callback runs once per wrap, while the bar keeps cycling over 20
+                // seconds by default.
                 currentAmount += Time.deltaTime;
                 if (currentAmount > totalDuration)
                 {
                     currentAmount = 0;
+                    if (timeFinishedCallback != null)
+                        timeFinishedCallback();
                 }
-
-                if (timeFinishedCallback != null)
-                    timeFinishedCallback();
 
                 float realPercenta3 = currentAmount / totalDuration;
                 this.li01Child1.fillAmount = realPercenta3;

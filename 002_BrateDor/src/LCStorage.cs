@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -131,13 +132,25 @@ public static class LCStorage {
     {
         string dateStr = PlayerPrefs.GetString(_installDateKey, null);
         if (dateStr == null || dateStr.Length <= 0){
-            // This uses the "U" format, the full pattern in universal time. Parse reads it back
-            // with the current culture, so a change of device culture between writing and reading
-            // may stop it from parsing.
-            dateStr = DateTime.UtcNow.ToString ("U");
+            // This uses the "U" format, the full pattern in universal time, written in the
+            // invariant culture so a change of device culture does not stop it from parsing.
+            dateStr = DateTime.UtcNow.ToString ("U", CultureInfo.InvariantCulture);
             PlayerPrefs.SetString (_installDateKey, dateStr);
             PlayerPrefs.Save ();
             LCLog.Debug ("Install Date Set");
+        }
+        return ParseStoredDate(dateStr);
+    }
+
+    /// <summary>
+    /// Reads a date stored in the "U" format: written in the invariant culture, or, if stored
+    /// earlier, in the device's culture.
+    /// </summary>
+    public static DateTime ParseStoredDate(string dateStr)
+    {
+        DateTime date;
+        if (DateTime.TryParse(dateStr, CultureInfo.InvariantCulture, DateTimeStyles.None, out date)) {
+            return date;
         }
         return DateTime.Parse(dateStr);
     }
@@ -163,9 +176,9 @@ public static class LCStorage {
     public static TimeSpan UpdateLastUsageDate()
     {
         DateTime now = DateTime.UtcNow;
-        string nowStr = now.ToString ("U");
+        string nowStr = now.ToString ("U", CultureInfo.InvariantCulture);
         string strLastUsage = PlayerPrefs.GetString(_lastUsageDateKey, nowStr);
-        DateTime lastUsage = DateTime.Parse(strLastUsage);
+        DateTime lastUsage = ParseStoredDate(strLastUsage);
 
         PlayerPrefs.SetString (_lastUsageDateKey, nowStr);
         PlayerPrefs.Save ();

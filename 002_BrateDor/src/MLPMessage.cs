@@ -149,9 +149,8 @@ public class MLPMessage
 	
 	public static byte[] EndMsg(MemoryStream memStream, BinaryWriter w) {
 		w.Close ();
-		// GetBuffer returns the stream's whole internal buffer, which can be longer than the bytes
-		// written.
-		byte[] retVal = memStream.GetBuffer();
+		// ToArray returns only the bytes written, not the stream's whole internal buffer.
+		byte[] retVal = memStream.ToArray();
 		memStream.Close ();
 		
 		return retVal;

@@ -56,13 +56,12 @@ public class MlpTableCell : MonoBehaviour
 
 		long temp = 0;
 		// An update more than two minutes in the future is treated as clock skew and shown as
-		// unknown. Exactly -120 matches no earlier branch and falls into the seconds branch as a
-		// negative count.
+		// unknown; up to two minutes ahead counts as a few seconds back.
 		if (secAgoDelta < -120)
 		{
 			sDelta = "Unknown";
 		}
-		else if (secAgoDelta > -120 && secAgoDelta < 0)
+		else if (secAgoDelta >= -120 && secAgoDelta < 0)
 		{
 			temp = secAgoDelta;
 			sDelta = "few seconds back";

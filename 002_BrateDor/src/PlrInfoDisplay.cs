@@ -129,7 +129,8 @@ public class PlrInfoDisplay : MonoBehaviour
                 // The ID is recorded before the async reply, so a second call for the same ID
                 // while the first is in flight is also skipped.
                 curProfilePicID = plrID;
-                FB.API("/" + plrID + "/picture?width=128&height=128", HttpMethod.GET, ProfilePhotoCallback);
+                // A reply for an ID that the seat no longer shows is dropped.
+                FB.API("/" + plrID + "/picture?width=128&height=128", HttpMethod.GET, result => { if (curProfilePicID == plrID) { ProfilePhotoCallback(result); } });
             }
             else
             {

@@ -35,10 +35,10 @@ public class RndSumHdrPlr : MonoBehaviour
 
         if (!txtClm.gameObject.activeSelf)
         {
-            // Hiding works on the parent, not the text, so a shown column keeps its container
-            // active.
             txtClm.gameObject.SetActive(true);
         }
+        // Hiding works on the parent, so a shown column makes its container active again.
+        txtClm.transform.parent.gameObject.SetActive(true);
 
         NovaEnums.RoundOverCell style = Game.novaSystem.rndOvrPlClms[clmIndex];
         LoadTitleText(txtClm, style);

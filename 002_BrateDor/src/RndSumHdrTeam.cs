@@ -43,6 +43,7 @@ public class RndSumHdrTeam : MonoBehaviour
         {
             txtClm.gameObject.SetActive(true);
         }
+        txtClm.transform.parent.gameObject.SetActive(true);
 
         NovaEnums.RoundOverCell style = Game.novaSystem.rndOvrTmClms[clmIndex];
         RndSumHdrPlr.LoadTitleText(txtClm, style);

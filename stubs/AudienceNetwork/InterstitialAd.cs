@@ -15,7 +15,7 @@ namespace AudienceNetwork
         public static bool StandInFail = (Environment.GetEnvironmentVariable("CARDGAME_AD_FAIL") ?? "").Split(',').Contains("facebook");
 
         readonly string placementId;
-        bool loaded;
+        bool loaded, disposed;
 
         public Action InterstitialAdDidLoad, InterstitialAdWillLogImpression, InterstitialAdDidClick, InterstitialAdDidClose;
         public Action<string> InterstitialAdDidFailWithError;
@@ -28,6 +28,8 @@ namespace AudienceNetwork
         {
             StandInEngine.NextFrame(() =>
             {
+                if (disposed)
+                    return;
                 if (StandInFail)
                 {
                     InterstitialAdDidFailWithError?.Invoke("No fill");
@@ -37,6 +39,9 @@ namespace AudienceNetwork
                 InterstitialAdDidLoad?.Invoke();
             });
         }
+
+        /// <summary>Releases the ad: a load still pending reports nothing.</summary>
+        public void Dispose() { disposed = true; loaded = false; }
 
         public bool Show()
         {

@@ -20,6 +20,9 @@ public class JSONObject
         token = token ?? JValue.CreateNull();
     }
 
+    /// <summary>An object with a text field for each entry of the map.</summary>
+    public JSONObject(Dictionary<string, string> dic) { token = JObject.FromObject(dic); }
+
     public bool IsObject { get { return token.Type == JTokenType.Object; } }
 
     public bool isContainer { get { return token is JContainer; } }

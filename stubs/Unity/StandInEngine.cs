@@ -52,6 +52,8 @@ namespace UnityEngine
 
         /// <summary>Live scene GameObjects in creation order, inactive ones included.</summary>
         public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed && !g.IsAsset).ToList(); } }
+        /// <summary>Runs tasks on the main thread, in a later frame.</summary>
+        public static TaskScheduler MainThread { get { return scheduler; } }
 
         public static void NextFrame(Action a) { nextFrame.Enqueue(a); }
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }

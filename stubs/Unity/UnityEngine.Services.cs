@@ -22,6 +22,8 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
         public static void LogException(Exception exception, Object context) { LogException(exception); }
+        /// <summary>True in a development build (CARDGAME_DEBUG_BUILD=1); else this is the release player.</summary>
+        public static bool isDebugBuild { get { return Environment.GetEnvironmentVariable("CARDGAME_DEBUG_BUILD") == "1"; } }
     }
 
     /// <summary>Game time advances by StandInEngine.FrameTime at the end of each frame.</summary>

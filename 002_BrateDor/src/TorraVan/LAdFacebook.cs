@@ -21,6 +21,10 @@ namespace TorraVan {
 				return;
 			}
 
+			// The ad before, shown or still loading, is released before a new one replaces it.
+			if (fbInterstitialAd != null) {
+				fbInterstitialAd.Dispose();
+			}
 			fbInterstitialAd = new AudienceNetwork.InterstitialAd(NovaAds.fbInterstitialID);
 			fbInterstitialAd.Register(LAdInternal.sender.gameObject);
 

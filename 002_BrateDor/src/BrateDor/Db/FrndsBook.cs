@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 
 using Firebase.Database;
+using Firebase.Extensions;
 
 namespace BrateDor.Db
 {
@@ -84,8 +85,8 @@ namespace BrateDor.Db
             }
             
             // The whole dictionary is stored under one key, so each save replaces every friend
-            // saved before.
-            string jsStr = UnityEngine.JsonUtility.ToJson(_curFriends);
+            // saved before. It is written as JSONObject, which reloadFaceFriendsFromStorage reads.
+            string jsStr = new JSONObject(_curFriends).ToString();
 
             PlayerPrefs.SetString(sKeyFriendsFace, jsStr);
             PlayerPrefs.Save();
@@ -143,7 +144,7 @@ namespace BrateDor.Db
                 .GetReference(dbPath)
                 .OrderByChild("c/" + myFacebookID).EqualTo(true)
                 .GetValueAsync()
-                .ContinueWith(task =>
+                .ContinueWithOnMainThread(task =>
                 {
                     String err = BrateDorUtils.taskErrorMsg(task);
                     if (String.IsNullOrEmpty(err))

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Firebase.Database;
+using Firebase.Extensions;
 
 namespace BrateDor.Db
 {
@@ -326,8 +327,7 @@ namespace BrateDor.Db
 
             // Target for the Create
             Dictionary<String, object> pushData = curTablePubData.fireTabPubDic();
-            // REQUESTS matches no case, leaving the path empty; then nothing is removed from the
-            // lists.
+            // A table is moved only between the three lists; REQUESTS is not one of them.
             switch (newLocation)
             {
                 case BrateDorPubLocation.NEW:
@@ -341,6 +341,10 @@ namespace BrateDor.Db
                 case BrateDorPubLocation.FULL:
                     newDBPath = TablesPub.curTablePathFull;
                     break;
+
+                default:
+                    LCAnalytics.Event(category, action, logState + " Invalid");
+                    return;
             }
 
             // Remove those paths which will not be deleted
@@ -357,15 +361,15 @@ namespace BrateDor.Db
             FirebaseDatabase.DefaultInstance
                 .GetReference(newDBPath)
                 .UpdateChildrenAsync(pushData)
-                .ContinueWith(task =>
+                .ContinueWithOnMainThread(task =>
                 {
                     String err = BrateDorUtils.taskErrorMsg(task);
                     if (String.IsNullOrEmpty(err))
                     {
                         LCAnalytics.Event(category, "Insert Sucs " + ((int)newLocation));
                         
-                        // The counters are shared across callbacks that may run on different
-                        // threads, with no locking.
+                        // The counters are shared by the callbacks, which all run on the main
+                        // thread.
                         success += 1;
                     }
                     else
@@ -402,7 +406,7 @@ namespace BrateDor.Db
                 FirebaseDatabase.DefaultInstance
                     .GetReference(remPath)
                     .RemoveValueAsync()
-                    .ContinueWith(task =>
+                    .ContinueWithOnMainThread(task =>
                     {
                         String err = BrateDorUtils.taskErrorMsg(task);
                         if (String.IsNullOrEmpty(err))

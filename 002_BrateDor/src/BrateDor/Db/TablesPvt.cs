@@ -229,9 +229,9 @@ namespace BrateDor.Db {
 
 			LCAnalytics.Event(category, action, "Start");
 			Dictionary<string, object> updateChildren = new Dictionary<string, object> ();
-			// Only clears the public seat when at most one access entry exists; otherwise only the
-			// user's last-active time is written.
-			if (TablesPvt.curTablePvtData.owlToAccess.Count <= 1) {
+			// Clears the kicked user's public seat when the table holds more than its host; the
+			// user's last-active time is written either way.
+			if (TablesPvt.curTablePvtData.owlToAccess.Count > 1) {
 				updateChildren [TablesPub.curGameDbPlayerPath(userPosition)] = null;
 			}
 			UsersPub.InsertUserLastActive (updateChildren);

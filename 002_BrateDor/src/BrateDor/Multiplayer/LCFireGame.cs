@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 using System.Text;
 using BrateDor.Db;
 using Firebase.Database;
+using Firebase.Extensions;
 
 namespace BrateDor.Multiplayer
 {
@@ -281,7 +282,7 @@ namespace BrateDor.Multiplayer
 
                     #endregion
                     FirebaseDatabase.DefaultInstance
-                    .GetReference(TablesPvt.curGameDbPvtPath).GetValueAsync().ContinueWith(task =>
+                    .GetReference(TablesPvt.curGameDbPvtPath).GetValueAsync().ContinueWithOnMainThread(task =>
                     {
                         try
                         {
@@ -439,6 +440,13 @@ namespace BrateDor.Multiplayer
                         catch (Exception e)
                         {
                             LCAnalytics.Exception(e, action, "Main2");
+
+                            if (resCallback != null)
+                            {
+                                resCallback("Error 5", tableObj.tableID);
+                            }
+
+                            plStatus = PlayerStatus.JOIN_ERROR;
                         }
                     });
                 }
@@ -1021,7 +1029,7 @@ namespace BrateDor.Multiplayer
             plrResponse.ed = WrapUpString(JsonUtility.ToJson(plrResponse.baseData));
 
             FirebaseDatabase.DefaultInstance.GetReference(TablesPub.curGameTableReqUserPath(userID))
-                   .UpdateChildrenAsync(plrResponse.fireDic()).ContinueWith(task =>
+                   .UpdateChildrenAsync(plrResponse.fireDic()).ContinueWithOnMainThread(task =>
                    {
                        string erMsg = BrateDorUtils.taskErrorMsg(task);
                        if (string.IsNullOrEmpty(erMsg))
@@ -1627,6 +1635,7 @@ namespace BrateDor.Multiplayer
 
             OwlFeedModel actObj = new OwlFeedModel();
             actObj.uidFirebase = owlKickID;
+            actObj.position = position;
 
             string owlActObjJson = JsonUtility.ToJson(actObj);
 

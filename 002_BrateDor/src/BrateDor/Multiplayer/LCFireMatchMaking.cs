@@ -4,6 +4,7 @@ using System.Linq;
 using Firebase;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 
 namespace BrateDor.Multiplayer
 {
@@ -60,7 +61,7 @@ namespace BrateDor.Multiplayer
 				.Child("v1")
 				.OrderByChild("tu")
 				.LimitToLast(25)
-				.GetValueAsync().ContinueWith(task => {
+				.GetValueAsync().ContinueWithOnMainThread(task => {
 				// An empty error message is the success signal here and in the other task
 				// handlers.
 				string errorMsg = BrateDorUtils.taskErrorMsg(task);
@@ -69,9 +70,11 @@ namespace BrateDor.Multiplayer
 					string rawJson = snapshot.GetRawJsonValue();
 					if (string.IsNullOrEmpty(rawJson)) {
 						LCAnalytics.Event (category, "Empty");
-						// This toast expects AlertMultiPlayer.curInstance to be set when the fetch
-						// completes.
-						AlertToast.Show(AlertMultiPlayer.curInstance.sender, "No active tables to join.", AlertMultiPlayer.curInstance.sender.transform);
+						// The toast shows only while the multiplayer pop-up is open; the callback
+						// runs either way.
+						if (AlertMultiPlayer.curInstance != null) {
+							AlertToast.Show(AlertMultiPlayer.curInstance.sender, "No active tables to join.", AlertMultiPlayer.curInstance.sender.transform);
+						}
 						if (callBack != null) {
 							callBack(null);
 						}
@@ -94,7 +97,9 @@ namespace BrateDor.Multiplayer
 					}
 				} else {
 					LCAnalytics.ErrorEvnt (category, "FetchTables", errorMsg);
-					AlertToast.Show(AlertMultiPlayer.curInstance.sender, "Unable to fetch tables : " + errorMsg, AlertMultiPlayer.curInstance.sender.transform);
+					if (AlertMultiPlayer.curInstance != null) {
+						AlertToast.Show(AlertMultiPlayer.curInstance.sender, "Unable to fetch tables : " + errorMsg, AlertMultiPlayer.curInstance.sender.transform);
+					}
 					if (callBack != null) {
 						callBack(null);
 					}
@@ -157,7 +162,7 @@ namespace BrateDor.Multiplayer
 			FirebaseDatabase.DefaultInstance
 				.RootReference
 				.UpdateChildrenAsync(inRoomDic)
-				.ContinueWith(task => {
+				.ContinueWithOnMainThread(task => {
 					string errorMsg = BrateDorUtils.taskErrorMsg(task);
 					if (string.IsNullOrEmpty(errorMsg)) {
 						LCAnalytics.Event (category, "TableReq2 Sucs");
@@ -203,7 +208,7 @@ namespace BrateDor.Multiplayer
 			FirebaseDatabase.DefaultInstance
 				.RootReference
 				.UpdateChildrenAsync(inDicBindDic)
-				.ContinueWith(task => {
+				.ContinueWithOnMainThread(task => {
 					string errorMsg = BrateDorUtils.taskErrorMsg(task);
 					if (string.IsNullOrEmpty(errorMsg)) {
 						LCAnalytics.Event (category, "TableReq3 Sucs");
