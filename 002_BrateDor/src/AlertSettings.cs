@@ -71,10 +71,10 @@ public class AlertSettings : LCAlertBase
 		LCAnalytics.Event(LCAnalytics.catPopUp, eventAction, "Apply", atts);
 
 
-		// Saved here and again in DismissMe; both writes store the same states.
+		// Saved here and again in DismissMe; both writes store the same switch states. The speed
+		// is saved by DismissMe.
 		SaveSoundPrefs();
 		SaveVibratePrefs ();
-		LCStorage.setGameSpeed (speedSlider.value);
 
 		DismissMe ();
 	}

@@ -41,7 +41,7 @@ namespace AudienceNetwork
         }
 
         /// <summary>Releases the ad: a load still pending reports nothing.</summary>
-        public void Dispose() { disposed = true; loaded = false; }
+        public void Dispose() { disposed = true; }
 
         public bool Show()
         {
